@@ -1,0 +1,973 @@
+using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
+using System.Runtime;
+using System.Runtime.CompilerServices;
+using System.Runtime.ConstrainedExecution;
+using System.Runtime.InteropServices;
+using System.Runtime.Versioning;
+using System.Security.Permissions;
+using System.Security;
+
+internal partial class Module1
+{
+    /// <summary>
+    /// Header setters write straight into the structure at fixed byte offsets. The section count is
+    /// the only 2-byte field here, at offset 114.
+    /// </summary>
+    internal static unsafe void SetSectionCount(PeLib.PeHeaderStruct* e, ushort value)
+    {
+        *(ushort*) ((byte*) e + 114) = value;
+    }
+
+    /// <summary>
+    /// The cast to int keeps the same 32 bits, so values above int.MaxValue are stored unchanged.
+    /// </summary>
+    internal static unsafe void SetEntryPointRva(PeLib.PeHeaderStruct* e, uint value)
+    {
+        *(int*) ((byte*) e + 116) = (int) value;
+    }
+
+    internal static unsafe void SetBaseOfCode(PeLib.PeHeaderStruct* e, uint value)
+    {
+        *(int*) ((byte*) e + 120) = (int) value;
+    }
+
+    internal static unsafe void SetImageBase(PeLib.PeHeaderStruct* e, uint value)
+    {
+        *(int*) ((byte*) e + 124) = (int) value;
+    }
+
+    internal static unsafe void SetSectionAlignment(PeLib.PeHeaderStruct* e, uint value)
+    {
+        *(int*) ((byte*) e + 128) = (int) value;
+    }
+
+    internal static unsafe void SetFileAlignment(PeLib.PeHeaderStruct* e, uint value)
+    {
+        *(int*) ((byte*) e + 132) = (int) value;
+    }
+
+    internal static unsafe void SetSizeOfImage(PeLib.PeHeaderStruct* e, uint value)
+    {
+        *(int*) ((byte*) e + 136) = (int) value;
+    }
+
+    internal static unsafe void DestroyDataDirectoryRange(PeLib.PELIB_IMAGE_DATA_DIRECTORY* _First, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Last, std.NodeLink* _Al)
+    {
+    }
+
+    internal static unsafe void DestroyExportFunctionRange(PeLib.PELIB_EXP_FUNC_INFORMATION* _First, PeLib.PELIB_EXP_FUNC_INFORMATION* _Last, std.RefCountToken* _Al)
+    {
+        var x = _First;
+
+        // The loop body runs only for a non-empty range, so _First == _Last releases nothing.
+        if (x != _Last)
+        do
+        {
+            // Each 40-byte export function record holds a string at offset 12, which is released
+            // here.
+            DisposeString((std.ManagedBuffer*) ((byte*) x + 12));
+            x = (PeLib.PELIB_EXP_FUNC_INFORMATION*) ((byte*) x + 40);
+        }
+        while (x != _Last);
+    }
+
+    internal static unsafe PeLib.PELIB_EXP_FUNC_INFORMATION* AllocateExportFunctions(uint _Count, PeLib.PELIB_EXP_FUNC_INFORMATION* __unnamed001)
+    {
+        // The byte size is _Count * 40 in 32-bit unsigned arithmetic. It wraps for _Count above
+        // 107374182; 3 entries ask for 120 bytes.
+        return (PeLib.PELIB_EXP_FUNC_INFORMATION*) @new(_Count *= 40);
+    }
+
+    internal static unsafe void DestroyByteRange(byte* _First, byte* _Last, std.StreamMarker* _Al)
+    {
+    }
+
+    internal static unsafe byte* AllocateBytes(uint _Count, byte* __unnamed001)
+    {
+        return (byte*) @new(_Count);
+    }
+
+    internal static unsafe void DestroySectionHeaderRange(PeLib.PELIB_IMAGE_SECTION_HEADER* _First, PeLib.PELIB_IMAGE_SECTION_HEADER* _Last, std.OffsetRange* _Al)
+    {
+    }
+
+    internal static unsafe PeLib.PELIB_IMAGE_SECTION_HEADER* AllocateSectionHeaders(uint _Count, PeLib.PELIB_IMAGE_SECTION_HEADER* __unnamed001)
+    {
+        // Same 40-byte stride as export functions. For example, 4 headers ask for 160 bytes.
+        return (PeLib.PELIB_IMAGE_SECTION_HEADER*) @new(_Count *= 40);
+    }
+
+    internal static unsafe void DestroyExportEntryRange(PeLib.ee* _First, PeLib.ee* _Last, std.SortKey* _Al)
+    {
+        var x = _First;
+
+        if (x != _Last)
+        do
+        {
+            // Export entries are 80 bytes apart, and each is passed to afw with the same _Al.
+            afw(_Al, x);
+            x = (PeLib.ee*) ((byte*) x + 80);
+        }
+        while (x != _Last);
+    }
+
+    internal static unsafe void DestroyImportEntryRange(PeLib.eh* _First, PeLib.eh* _Last, std.BitMask* _Al)
+    {
+        var x = _First;
+
+        if (x != _Last)
+        do
+        {
+            // Import entries also use an 80-byte stride, passed one at a time to afy.
+            afy(_Al, x);
+            x = (PeLib.eh*) ((byte*) x + 80);
+        }
+        while (x != _Last);
+    }
+
+    internal static unsafe PeLib.PELIB_IMAGE_DATA_DIRECTORY* AllocateDataDirectories(uint _Count, PeLib.PELIB_IMAGE_DATA_DIRECTORY* __unnamed001)
+    {
+        // The shift multiplies by the 8-byte directory size and wraps for _Count above 536870911.
+        return (PeLib.PELIB_IMAGE_DATA_DIRECTORY*) @new(_Count <<= 3);
+    }
+
+    internal static unsafe std.af* BeginDataDirectories(std.DataDirectoryTableStruct* _Left, std.af* _Result)
+    {
+        var _Last = (uint) *(int*) ((byte*) _Left + 4);
+
+        *(int*) _Result = 0;
+        // The result's container word is zeroed before the check and is set only after it. A begin
+        // pointer past the last pointer is rejected.
+        if (_Last > (uint) *(int*) ((byte*) _Left + 8))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) _Result = (int) _Left;
+        *(int*) ((byte*) _Result + 4) = (int) _Last;
+        return _Result;
+    }
+
+    internal static unsafe uint DataDirectoryCount(std.DataDirectoryTableStruct* _Cont)
+    {
+        var x = (uint) *(int*) ((byte*) _Cont + 4);
+        int v;
+
+        if (x == 0)
+        {
+            v = 0;
+        }
+        else
+        {
+            // The count is (last - first) / 8. A null first pointer means an empty table and gives
+            // 0 without reading the last pointer.
+            v = (*(int*) ((byte*) _Cont + 8) - (int) x) >> 3;
+        }
+        return (uint) v;
+    }
+
+    internal static unsafe PeLib.PELIB_IMAGE_DATA_DIRECTORY* DataDirectoryAt(std.DataDirectoryTableStruct* _Cont, uint _Pos)
+    {
+        var x = (uint) *(int*) ((byte*) _Cont + 4);
+
+        // Index must be below the current count. An empty table (null first pointer) fails for
+        // every index, including 0.
+        if (x == 0 || _Pos >= (uint) ((*(int*) ((byte*) _Cont + 8) - (int) x) >> 3))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        // The entry address is first + _Pos * 8, computed in 32 bits.
+        return (PeLib.PELIB_IMAGE_DATA_DIRECTORY*) ((int) (_Pos * 8) + *(int*) ((byte*) _Cont + 4));
+    }
+
+    internal static unsafe PeLib.PELIB_IMAGE_DATA_DIRECTORY* DataDirectoryAtChecked(std.DataDirectoryTableStruct* _Cont, uint _Pos)
+    {
+        var x = (uint) *(int*) ((byte*) _Cont + 4);
+
+        if (x == 0 || _Pos >= (uint) ((*(int*) ((byte*) _Cont + 8) - (int) x) >> 3))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        return (PeLib.PELIB_IMAGE_DATA_DIRECTORY*) ((int) (_Pos * 8) + *(int*) ((byte*) _Cont + 4));
+    }
+
+    internal static unsafe void ResizeByteBuffer(std.cs* _Cont, uint _Newsize)
+    {
+        abh(_Cont, _Newsize, (byte) 0);
+    }
+
+    internal static unsafe std.ab* BeginSectionHeaders(std.SectionTableStruct* _Right, std.ab* _Result)
+    {
+        var _Last = (uint) *(int*) ((byte*) _Right + 4);
+
+        *(int*) _Result = 0;
+        if (_Last > (uint) *(int*) ((byte*) _Right + 8))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) _Result = (int) _Right;
+        *(int*) ((byte*) _Result + 4) = (int) _Last;
+        return _Result;
+    }
+
+    internal static unsafe std.ae* BeginSectionHeadersConst(std.SectionTableStruct* _Right, std.ae* _Result)
+    {
+        var _Last = (uint) *(int*) ((byte*) _Right + 4);
+
+        *(int*) _Result = 0;
+        if (_Last > (uint) *(int*) ((byte*) _Right + 8))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) _Result = (int) _Right;
+        *(int*) ((byte*) _Result + 4) = (int) _Last;
+        return _Result;
+    }
+
+    internal static unsafe std.ab* EndSectionHeaders(std.SectionTableStruct* _Left, std.ab* _Result)
+    {
+        var _First = (uint) *(int*) ((byte*) _Left + 8);
+
+        *(int*) _Result = 0;
+        // Rejects a table whose first pointer lies past its last pointer. Otherwise the end
+        // iterator holds the last pointer.
+        if ((uint) *(int*) ((byte*) _Left + 4) > _First)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) _Result = (int) _Left;
+        *(int*) ((byte*) _Result + 4) = (int) _First;
+        return _Result;
+    }
+
+    internal static unsafe std.ae* EndSectionHeadersConst(std.SectionTableStruct* _Left, std.ae* _Result)
+    {
+        var _First = (uint) *(int*) ((byte*) _Left + 8);
+
+        *(int*) _Result = 0;
+        if ((uint) *(int*) ((byte*) _Left + 4) > _First)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) _Result = (int) _Left;
+        *(int*) ((byte*) _Result + 4) = (int) _First;
+        return _Result;
+    }
+
+    internal static unsafe uint SectionHeaderCount(std.SectionTableStruct* _Cont)
+    {
+        var x = (uint) *(int*) ((byte*) _Cont + 4);
+        int v;
+
+        if (x == 0)
+        {
+            v = 0;
+        }
+        else
+        {
+            // The count is (last - first) / 40. For example, 120 bytes give 3 section headers.
+            v = (*(int*) ((byte*) _Cont + 8) - (int) x) / 40;
+        }
+        return (uint) v;
+    }
+
+    internal static unsafe PeLib.PELIB_IMAGE_SECTION_HEADER* SectionHeaderAt(std.SectionTableStruct* _Cont, uint _Pos)
+    {
+        var x = (uint) *(int*) ((byte*) _Cont + 4);
+
+        if (x == 0 || _Pos >= (uint) ((*(int*) ((byte*) _Cont + 8) - (int) x) / 40))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        // The header address is first + _Pos * 40.
+        return (PeLib.PELIB_IMAGE_SECTION_HEADER*) ((int) (_Pos * 40) + *(int*) ((byte*) _Cont + 4));
+    }
+
+    internal static unsafe PeLib.PELIB_IMAGE_SECTION_HEADER* SectionHeaderAtChecked(std.SectionTableStruct* _Cont, uint _Pos)
+    {
+        var x = (uint) *(int*) ((byte*) _Cont + 4);
+
+        if (x == 0 || _Pos >= (uint) ((*(int*) ((byte*) _Cont + 8) - (int) x) / 40))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        return (PeLib.PELIB_IMAGE_SECTION_HEADER*) ((int) (_Pos * 40) + *(int*) ((byte*) _Cont + 4));
+    }
+
+    /// <summary>
+    /// Returns the byte size of the fixed header plus its data directory table. The table's first
+    /// and last pointers sit at offsets 128 and 132 of the header.
+    /// </summary>
+    internal static unsafe uint ComputeDirectoriesSize(PeLib.br* _Cont)
+    {
+        var x = (uint) *(int*) ((byte*) _Cont + 128);
+        int v;
+
+        if (x == 0)
+        {
+            v = 0;
+        }
+        else
+        {
+            v = (*(int*) ((byte*) _Cont + 132) - (int) x) >> 3;
+        }
+        // Each directory takes 8 bytes after the 120 fixed bytes. For example, 16 directories give
+        // 16 * 8 + 120 = 248, and an empty table (null first pointer) gives 120.
+        return (uint) (v <<= 3) + 120;
+    }
+
+    internal static unsafe uint SectionHeaderCapacity(std.SectionTableStruct* _Cont)
+    {
+        var x = (uint) *(int*) ((byte*) _Cont + 4);
+        int v;
+
+        if (x == 0)
+        {
+            v = 0;
+        }
+        else
+        {
+            // The capacity counts to the end of storage at offset 12, so it is never below
+            // SectionHeaderCount for the same table.
+            v = (*(int*) ((byte*) _Cont + 12) - (int) x) / 40;
+        }
+        return (uint) v;
+    }
+
+    internal static unsafe stdext.ah* SectionHeaderIteratorAt(std.SectionTableStruct* _Cont, stdext.ah* _It, PeLib.PELIB_IMAGE_SECTION_HEADER* _Ptr)
+    {
+        var _Left = (uint) *(int*) ((byte*) _Cont + 4);
+        int x;
+        uint y;
+
+        if (_Left == 0)
+        {
+            x = 0;
+        }
+        else
+        {
+            // The bound stored in the iterator is the capacity in elements, taken from offset 12
+            // (end of storage), not the element count at offset 8. An index between the count and
+            // the capacity therefore passes the check below.
+            x = (*(int*) ((byte*) _Cont + 12) - (int) _Left) / 40;
+        }
+        // A _Ptr below the first element gives a negative difference. Cast to uint, that becomes a
+        // huge index, so it fails the check against the bound.
+        y = (uint) (((int) _Ptr - *(int*) ((byte*) _Cont + 4)) / 40);
+
+        var _ContPtr = *(int*) ((byte*) _Cont + 4);
+
+        *(int*) _It = 0;
+        if (y > (uint) x)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) ((byte*) _It + 4) = _ContPtr;
+        *(int*) ((byte*) _It + 12) = x;
+        *(int*) ((byte*) _It + 8) = (int) y;
+        return _It;
+    }
+
+    internal static unsafe std.ab* InitSectionHeaderIterator(std.ab* _Left, PeLib.PELIB_IMAGE_SECTION_HEADER* _Ptr, std._Container_base* _Pvector)
+    {
+        *(int*) _Left = 0;
+        // The pointer must lie within [first, last] of the container, inclusive of last, so an end
+        // position is a valid iterator. A null container is always rejected.
+        if (_Pvector == null || (uint) *(int*) ((byte*) _Pvector + 4) > (uint) _Ptr || (uint) _Ptr > (uint) *(int*) ((byte*) _Pvector + 8))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) _Left = (int) _Pvector;
+        *(int*) ((byte*) _Left + 4) = (int) _Ptr;
+        return _Left;
+    }
+
+    internal static unsafe std.ab* AdvanceSectionHeaderIterator(std.ab* _Left, int _Off)
+    {
+        acv((std.ae*) _Left, _Off);
+        return _Left;
+    }
+
+    internal static unsafe int SectionHeaderIteratorDistance(std.ab* _Left, std.ae* _Right)
+    {
+        // Both iterators must belong to the same non-null container; the container word at offset
+        // 0 is what is compared.
+        if (*(int*) _Left == 0 || *(int*) _Left != *(int*) _Right)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        // The byte distance is divided by the 40-byte header size. For example, pointers 80 bytes
+        // apart give 2.
+        return (*(int*) ((byte*) _Left + 4) - *(int*) ((byte*) _Right + 4)) / 40;
+    }
+
+    internal static unsafe std.ae* InitSectionHeaderConstIterator(std.ae* _Left, PeLib.PELIB_IMAGE_SECTION_HEADER* _Ptr, std._Container_base* _Pvector)
+    {
+        *(int*) _Left = 0;
+        if (_Pvector == null || (uint) *(int*) ((byte*) _Pvector + 4) > (uint) _Ptr || (uint) _Ptr > (uint) *(int*) ((byte*) _Pvector + 8))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) _Left = (int) _Pvector;
+        *(int*) ((byte*) _Left + 4) = (int) _Ptr;
+        return _Left;
+    }
+
+    internal static unsafe std.af* InitDataDirectoryIterator(std.af* _Left, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Ptr, std._Container_base* _Pvector)
+    {
+        *(int*) _Left = 0;
+        if (_Pvector == null || (uint) *(int*) ((byte*) _Pvector + 4) > (uint) _Ptr || (uint) _Ptr > (uint) *(int*) ((byte*) _Pvector + 8))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) _Left = (int) _Pvector;
+        *(int*) ((byte*) _Left + 4) = (int) _Ptr;
+        return _Left;
+    }
+
+    internal static unsafe std.af* AdvanceDataDirectoryIterator(std.af* _Left, int _Off)
+    {
+        acy((std.am*) _Left, _Off);
+        return _Left;
+    }
+
+    internal static unsafe int DataDirectoryIteratorDistance(std.af* _Left, std.am* _Right)
+    {
+        if (*(int*) _Left == 0 || *(int*) _Left != *(int*) _Right)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        // The shift by 3 divides by the 8-byte directory size. For example, 80 bytes apart gives
+        // 10 entries.
+        return (*(int*) ((byte*) _Left + 4) - *(int*) ((byte*) _Right + 4)) >> 3;
+    }
+
+    internal static unsafe PeLib.PELIB_IMAGE_SECTION_HEADER* DereferenceSectionHeaderIterator(stdext.ah* _It)
+    {
+        // Address = base at offset 4 + index at offset 8 * 40. The index is not checked again
+        // here.
+        return (PeLib.PELIB_IMAGE_SECTION_HEADER*) (*(int*) ((byte*) _It + 8) * 40 + *(int*) ((byte*) _It + 4));
+    }
+
+    /// <summary>
+    /// Only the container word at offset 0 is cleared; other fields are left as they were.
+    /// </summary>
+    internal static unsafe std.en* ResetIteratorState(std.en* _Left)
+    {
+        *(int*) _Left = 0;
+        return _Left;
+    }
+
+    internal static unsafe uint DataDirectoryCapacity(std.DataDirectoryTableStruct* _Cont)
+    {
+        var x = (uint) *(int*) ((byte*) _Cont + 4);
+        int v;
+
+        if (x == 0)
+        {
+            v = 0;
+        }
+        else
+        {
+            v = (*(int*) ((byte*) _Cont + 12) - (int) x) >> 3;
+        }
+        return (uint) v;
+    }
+
+    internal static unsafe stdext.ai* DataDirectoryIteratorAt(std.DataDirectoryTableStruct* _Cont, stdext.ai* _It, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Ptr)
+    {
+        var _Left = (uint) *(int*) ((byte*) _Cont + 4);
+        int x;
+        uint y;
+
+        if (_Left == 0)
+        {
+            x = 0;
+        }
+        else
+        {
+            x = (*(int*) ((byte*) _Cont + 12) - (int) _Left) >> 3;
+        }
+        // Same rule as for section headers, with an 8-byte stride: a _Ptr below the first entry
+        // wraps to a huge index and is rejected.
+        y = (uint) (((int) _Ptr - *(int*) ((byte*) _Cont + 4)) >> 3);
+
+        var _ContPtr = *(int*) ((byte*) _Cont + 4);
+
+        *(int*) _It = 0;
+        if (y > (uint) x)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) ((byte*) _It + 4) = _ContPtr;
+        *(int*) ((byte*) _It + 12) = x;
+        *(int*) ((byte*) _It + 8) = (int) y;
+        return _It;
+    }
+
+    internal static unsafe std.ak* BeginByteBuffer(std.cs* _Right, std.ak* _Result)
+    {
+        var _Last = (uint) *(int*) ((byte*) _Right + 4);
+
+        *(int*) _Result = 0;
+        if (_Last > (uint) *(int*) ((byte*) _Right + 8))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) _Result = (int) _Right;
+        *(int*) ((byte*) _Result + 4) = (int) _Last;
+        return _Result;
+    }
+
+    internal static unsafe std.ak* EndByteBuffer(std.cs* _Left, std.ak* _Result)
+    {
+        var _First = (uint) *(int*) ((byte*) _Left + 8);
+
+        *(int*) _Result = 0;
+        if ((uint) *(int*) ((byte*) _Left + 4) > _First)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) _Result = (int) _Left;
+        *(int*) ((byte*) _Result + 4) = (int) _First;
+        return _Result;
+    }
+
+    internal static unsafe stdext.PointerRange* ByteBufferIteratorAt(std.cs* _Cont, stdext.PointerRange* _It, byte* _Ptr)
+    {
+        var _Left = (uint) *(int*) ((byte*) _Cont + 4);
+        int x;
+        int _First;
+        byte* y;
+
+        if (_Left == 0)
+        {
+            x = 0;
+        }
+        else
+        {
+            x = *(int*) ((byte*) _Cont + 12) - (int) _Left;
+        }
+        _First = *(int*) ((byte*) _Cont + 4);
+        // Bytes need no stride division, so the offset from the first byte is the index itself.
+        y = (byte*) ((int) _Ptr - _First);
+
+        var _ContPtr = _First;
+
+        *(int*) _It = 0;
+        if ((uint) y > (uint) x)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) ((byte*) _It + 4) = _ContPtr;
+        *(int*) ((byte*) _It + 12) = x;
+        *(int*) ((byte*) _It + 8) = (int) y;
+        return _It;
+    }
+
+    internal static unsafe int SectionHeaderConstIteratorDistance(std.ae* _Left, std.ae* _Right)
+    {
+        if (*(int*) _Left == 0 || *(int*) _Left != *(int*) _Right)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        return (*(int*) ((byte*) _Left + 4) - *(int*) ((byte*) _Right + 4)) / 40;
+    }
+
+    internal static unsafe std.am* InitDataDirectoryConstIterator(std.am* _Left, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Ptr, std._Container_base* _Pvector)
+    {
+        *(int*) _Left = 0;
+        if (_Pvector == null || (uint) *(int*) ((byte*) _Pvector + 4) > (uint) _Ptr || (uint) _Ptr > (uint) *(int*) ((byte*) _Pvector + 8))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) _Left = (int) _Pvector;
+        *(int*) ((byte*) _Left + 4) = (int) _Ptr;
+        return _Left;
+    }
+
+    internal static unsafe int DataDirectoryConstIteratorDistance(std.am* _Left, std.am* _Right)
+    {
+        if (*(int*) _Left == 0 || *(int*) _Left != *(int*) _Right)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        return (*(int*) ((byte*) _Left + 4) - *(int*) ((byte*) _Right + 4)) >> 3;
+    }
+
+    internal static unsafe stdext.ah* MakeSectionHeaderIteratorRange(stdext.ah* _It, PeLib.PELIB_IMAGE_SECTION_HEADER* _Cont, uint _S, uint _Index)
+    {
+        *(int*) _It = 0;
+        // An index equal to the size is allowed and marks one past the last element. Only a larger
+        // index is rejected.
+        if (_Index > _S)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) ((byte*) _It + 4) = (int) _Cont;
+        *(int*) ((byte*) _It + 12) = (int) _S;
+        *(int*) ((byte*) _It + 8) = (int) _Index;
+        return _It;
+    }
+
+    internal static unsafe stdext.ai* MakeDataDirectoryIteratorRange(stdext.ai* _It, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Cont, uint _S, uint _Index)
+    {
+        *(int*) _It = 0;
+        if (_Index > _S)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) ((byte*) _It + 4) = (int) _Cont;
+        *(int*) ((byte*) _It + 12) = (int) _S;
+        *(int*) ((byte*) _It + 8) = (int) _Index;
+        return _It;
+    }
+
+    internal static unsafe PeLib.PELIB_IMAGE_DATA_DIRECTORY* DereferenceDataDirectoryIterator(stdext.ai* _It)
+    {
+        // Address = base + index * 8, with no bounds check at this step.
+        return (PeLib.PELIB_IMAGE_DATA_DIRECTORY*) (*(int*) ((byte*) _It + 8) * 8 + *(int*) ((byte*) _It + 4));
+    }
+
+    internal static unsafe byte* DereferenceByteIterator(stdext.PointerRange* _It)
+    {
+        return (byte*) (*(int*) ((byte*) _It + 8) + *(int*) ((byte*) _It + 4));
+    }
+
+    internal static unsafe std.ep* ResetExportIterator(std.ep* _Left)
+    {
+        *(int*) _Left = 0;
+        return _Left;
+    }
+
+    internal static unsafe std.eq* ResetImportIterator(std.eq* _Left)
+    {
+        *(int*) _Left = 0;
+        return _Left;
+    }
+
+    internal static unsafe std.er* ResetRelocationIterator(std.er* _Left)
+    {
+        *(int*) _Left = 0;
+        return _Left;
+    }
+
+    internal static unsafe uint ByteBufferCapacity(std.cs* _Cont)
+    {
+        var x = (uint) *(int*) ((byte*) _Cont + 4);
+        int v;
+
+        if (x == 0)
+        {
+            v = 0;
+        }
+        else
+        {
+            // For bytes, capacity is the raw byte span from first to end of storage.
+            v = *(int*) ((byte*) _Cont + 12) - (int) x;
+        }
+        return (uint) v;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool SectionHeaderConstIteratorNotEqual(std.ae* _Left, std.ae* _Right)
+    {
+        if (*(int*) _Left == 0 || *(int*) _Left != *(int*) _Right)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        return *(int*) ((byte*) _Left + 4) != *(int*) ((byte*) _Right + 4);
+    }
+
+    internal static unsafe stdext.PointerRange* MakeByteIteratorRange(stdext.PointerRange* _It, byte* _Cont, uint _S, uint _Index)
+    {
+        *(int*) _It = 0;
+        if (_Index > _S)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) ((byte*) _It + 4) = (int) _Cont;
+        *(int*) ((byte*) _It + 12) = (int) _S;
+        *(int*) ((byte*) _It + 8) = (int) _Index;
+        return _It;
+    }
+
+    internal static unsafe std.ak* InitByteBufferIterator(std.ak* _Left, byte* _Ptr, std._Container_base* _Pvector)
+    {
+        *(int*) _Left = 0;
+        if (_Pvector == null || (uint) *(int*) ((byte*) _Pvector + 4) > (uint) _Ptr || (uint) _Ptr > (uint) *(int*) ((byte*) _Pvector + 8))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) _Left = (int) _Pvector;
+        *(int*) ((byte*) _Left + 4) = (int) _Ptr;
+        return _Left;
+    }
+
+    internal static unsafe std.ak* AdvanceByteBufferIterator(std.ak* _Left, int _Off)
+    {
+        ady((std.es*) _Left, _Off);
+        return _Left;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool StreamIteratorNotEqual(std.es* _Left, std.es* _Right)
+    {
+        if (*(int*) _Left == 0 || *(int*) _Left != *(int*) _Right)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        return *(int*) ((byte*) _Left + 4) != *(int*) ((byte*) _Right + 4);
+    }
+
+    internal static unsafe std.et* ResetResourceIterator(std.et* _Left)
+    {
+        *(int*) _Left = 0;
+        return _Left;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool SectionHeaderConstIteratorEqual(std.ae* _Left, std.ae* _Right)
+    {
+        if (*(int*) _Left == 0 || *(int*) _Left != *(int*) _Right)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        return *(int*) ((byte*) _Left + 4) == *(int*) ((byte*) _Right + 4);
+    }
+
+    internal static unsafe stdext.ah* AdvanceSectionHeaderIteratorBy(stdext.ah* _It, int _Off)
+    {
+        // The sum is compared as uint, so moving before index 0 also fails. For example, index 2
+        // with _Off = -3 gives -1, read as 0xFFFFFFFF, which is above any bound.
+        if ((uint) (_Off + *(int*) ((byte*) _It + 8)) > (uint) *(int*) ((byte*) _It + 12))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) ((byte*) _It + 8) += _Off;
+        return _It;
+    }
+
+    internal static unsafe stdext.ai* AdvanceDataDirectoryIteratorBy(stdext.ai* _It, int _Off)
+    {
+        if ((uint) (_Off + *(int*) ((byte*) _It + 8)) > (uint) *(int*) ((byte*) _It + 12))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) ((byte*) _It + 8) += _Off;
+        return _It;
+    }
+
+    internal static unsafe stdext.PointerRange* AdvanceByteIteratorBy(stdext.PointerRange* _It, int _Off)
+    {
+        if ((uint) (_Off + *(int*) ((byte*) _It + 8)) > (uint) *(int*) ((byte*) _It + 12))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) ((byte*) _It + 8) += _Off;
+        return _It;
+    }
+
+    internal static unsafe std.es* InitStreamIterator(std.es* _Left, byte* _Ptr, std._Container_base* _Pvector)
+    {
+        *(int*) _Left = 0;
+        if (_Pvector == null || (uint) *(int*) ((byte*) _Pvector + 4) > (uint) _Ptr || (uint) _Ptr > (uint) *(int*) ((byte*) _Pvector + 8))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) _Left = (int) _Pvector;
+        *(int*) ((byte*) _Left + 4) = (int) _Ptr;
+        return _Left;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool StreamIteratorEqual(std.es* _Left, std.es* _Right)
+    {
+        if (*(int*) _Left == 0 || *(int*) _Left != *(int*) _Right)
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        return *(int*) ((byte*) _Left + 4) == *(int*) ((byte*) _Right + 4);
+    }
+
+    internal static unsafe std.eu* ResetDebugIterator(std.eu* _Left)
+    {
+        *(int*) _Left = 0;
+        return _Left;
+    }
+
+    /// <summary>
+    /// Fills the fixed part of the extended header from the input buffer, one field at a time in
+    /// rising offset order. Each call's pointer type sets the width taken: uint for 4-byte fields,
+    /// ushort for 2-byte fields, byte for the two single bytes.
+    /// </summary>
+    internal static unsafe void ReadNtHeaders(PeLib.PeHeaderStruct* e, PeLib.InputBuffer* ibBuffer, PeLib.br* header)
+    {
+        var p = (byte*) header;
+
+        aji(ibBuffer, (uint*) p);
+        ajj(ibBuffer, (ushort*) (p + 4));
+        ajj(ibBuffer, (ushort*) (p + 6));
+        aji(ibBuffer, (uint*) (p + 8));
+        aji(ibBuffer, (uint*) (p + 12));
+        aji(ibBuffer, (uint*) (p + 16));
+        ajj(ibBuffer, (ushort*) (p + 20));
+        ajj(ibBuffer, (ushort*) (p + 22));
+        ajj(ibBuffer, (ushort*) (p + 24));
+        ajk(ibBuffer, p + 26);
+        ajk(ibBuffer, p + 27);
+        aji(ibBuffer, (uint*) (p + 28));
+        aji(ibBuffer, (uint*) (p + 32));
+        aji(ibBuffer, (uint*) (p + 36));
+        aji(ibBuffer, (uint*) (p + 40));
+        aji(ibBuffer, (uint*) (p + 44));
+        // Offset 48 is not read by this method; ReadSection is called at this point in the
+        // sequence instead. Fields from offset 52 on are read only after it returns, so any
+        // reordering must keep this call between offsets 44 and 52.
+        ReadSection(e, ibBuffer, header);
+        aji(ibBuffer, (uint*) (p + 52));
+        aji(ibBuffer, (uint*) (p + 56));
+        aji(ibBuffer, (uint*) (p + 60));
+        ajj(ibBuffer, (ushort*) (p + 64));
+        ajj(ibBuffer, (ushort*) (p + 66));
+        ajj(ibBuffer, (ushort*) (p + 68));
+        ajj(ibBuffer, (ushort*) (p + 70));
+        ajj(ibBuffer, (ushort*) (p + 72));
+        ajj(ibBuffer, (ushort*) (p + 74));
+        aji(ibBuffer, (uint*) (p + 76));
+        aji(ibBuffer, (uint*) (p + 80));
+        aji(ibBuffer, (uint*) (p + 84));
+        aji(ibBuffer, (uint*) (p + 88));
+        ajj(ibBuffer, (ushort*) (p + 92));
+        ajj(ibBuffer, (ushort*) (p + 94));
+        aji(ibBuffer, (uint*) (p + 96));
+        aji(ibBuffer, (uint*) (p + 100));
+        aji(ibBuffer, (uint*) (p + 104));
+        aji(ibBuffer, (uint*) (p + 108));
+        aji(ibBuffer, (uint*) (p + 112));
+        // This last 4-byte field ends at offset 120, which is the fixed size that
+        // ComputeDirectoriesSize adds the directory bytes to.
+        aji(ibBuffer, (uint*) (p + 116));
+    }
+
+    internal static unsafe uint* SelectLargerPointer(uint* _Left, uint* _Right)
+    {
+        // Returns _Right only when its value is strictly larger, so on ties _Left is returned.
+        return *_Left < *_Right ? _Right : _Left;
+    }
+
+    internal static unsafe std.cs* AssignByteRange(std.cs* _Left, byte* _First, byte* _Last)
+    {
+        std.input_iterator_tag _Cat = default(std.input_iterator_tag);
+        ajm(_Left, _First, _Last, _Cat);
+        return _Left;
+    }
+
+    internal static unsafe void ReplaceByteRange(std.cs* _Left, byte* _First, byte* _Last)
+    {
+        std.input_iterator_tag _Cat = default(std.input_iterator_tag);
+        ajn(_Left, _First, _Last, _Cat);
+    }
+
+    /// <summary>
+    /// The arguments are not read. Only the returned tag type matters, as it selects the overload
+    /// for these element types.
+    /// </summary>
+    internal static unsafe std._Nonscalar_ptr_iterator_tag DataDirectoryIteratorTag(PeLib.PELIB_IMAGE_DATA_DIRECTORY** _Iter1, PeLib.PELIB_IMAGE_DATA_DIRECTORY** __unnamed001)
+    {
+        std._Nonscalar_ptr_iterator_tag def = default(std._Nonscalar_ptr_iterator_tag);
+
+        return def;
+    }
+
+    internal static unsafe void DestroyDataDirectoryRangeTagged(PeLib.PELIB_IMAGE_DATA_DIRECTORY* _First, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Last, std.NodeLink* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    {
+    }
+
+    internal static unsafe std._Nonscalar_ptr_iterator_tag ExportFunctionIteratorTag(PeLib.PELIB_EXP_FUNC_INFORMATION** _Iter1, PeLib.PELIB_EXP_FUNC_INFORMATION** __unnamed001)
+    {
+        std._Nonscalar_ptr_iterator_tag def = default(std._Nonscalar_ptr_iterator_tag);
+
+        return def;
+    }
+
+    internal static unsafe void DestroyExportFunctionRangeTagged(PeLib.PELIB_EXP_FUNC_INFORMATION* _First, PeLib.PELIB_EXP_FUNC_INFORMATION* _Last, std.RefCountToken* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    {
+        // The same walk as DestroyExportFunctionRange, but it advances _First itself rather than a
+        // copy.
+        if (_First != _Last)
+        do
+        {
+            DisposeString((std.ManagedBuffer*) ((byte*) _First + 12));
+            _First = (PeLib.PELIB_EXP_FUNC_INFORMATION*) ((byte*) _First + 40);
+        }
+        while (_First != _Last);
+    }
+
+    internal static unsafe std._Scalar_ptr_iterator_tag BytePointerIteratorTag(byte** _Iter1, byte** __unnamed001)
+    {
+        std._Scalar_ptr_iterator_tag def = default(std._Scalar_ptr_iterator_tag);
+
+        return def;
+    }
+
+    internal static unsafe void DestroyByteRangeTagged(byte* _First, byte* _Last, std.StreamMarker* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+    {
+    }
+
+    internal static unsafe std._Nonscalar_ptr_iterator_tag SectionHeaderIteratorTag(PeLib.PELIB_IMAGE_SECTION_HEADER** _Iter1, PeLib.PELIB_IMAGE_SECTION_HEADER** __unnamed001)
+    {
+        std._Nonscalar_ptr_iterator_tag def = default(std._Nonscalar_ptr_iterator_tag);
+
+        return def;
+    }
+
+    internal static unsafe void DestroySectionHeaderRangeTagged(PeLib.PELIB_IMAGE_SECTION_HEADER* _First, PeLib.PELIB_IMAGE_SECTION_HEADER* _Last, std.OffsetRange* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    {
+    }
+
+    internal static unsafe std._Nonscalar_ptr_iterator_tag ExportEntryIteratorTag(PeLib.ee** _Iter1, PeLib.ee** __unnamed001)
+    {
+        std._Nonscalar_ptr_iterator_tag def = default(std._Nonscalar_ptr_iterator_tag);
+
+        return def;
+    }
+
+    internal static unsafe void DestroyExportEntryRangeTagged(PeLib.ee* _First, PeLib.ee* _Last, std.SortKey* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    {
+        if (_First != _Last)
+        do
+        {
+            afw(_Al, _First);
+            _First = (PeLib.ee*) ((byte*) _First + 80);
+        }
+        while (_First != _Last);
+    }
+
+    internal static unsafe std._Nonscalar_ptr_iterator_tag ImportEntryIteratorTag(PeLib.eh** _Iter1, PeLib.eh** __unnamed001)
+    {
+        std._Nonscalar_ptr_iterator_tag def = default(std._Nonscalar_ptr_iterator_tag);
+
+        return def;
+    }
+
+    internal static unsafe void DestroyImportEntryRangeTagged(PeLib.eh* _First, PeLib.eh* _Last, std.BitMask* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    {
+        if (_First != _Last)
+        do
+        {
+            afy(_Al, _First);
+            _First = (PeLib.eh*) ((byte*) _First + 80);
+        }
+        while (_First != _Last);
+    }
+
+    internal static unsafe std.af* CopyDataDirectoryRange(std.af* _Result, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _First, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Last, std.af _Dest)
+    {
+        std._Nonscalar_ptr_iterator_tag _Ptr_cat0 = default(std._Nonscalar_ptr_iterator_tag);
+        std._Range_checked_iterator_tag _Checked_cat0 = default(std._Range_checked_iterator_tag);
+
+        ajs(_Result, _First, _Last, _Dest, _Ptr_cat0, _Checked_cat0);
+        return _Result;
+    }
+}
