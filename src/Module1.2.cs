@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Text;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Runtime;
@@ -821,10 +824,10 @@ internal partial class Module1
         aji(ibBuffer, (uint*) (p + 36));
         aji(ibBuffer, (uint*) (p + 40));
         aji(ibBuffer, (uint*) (p + 44));
-        // Offset 48 is not read by this method; ReadSection is called at this point in the
+        // Offset 48 is not read by this method; ReadBaseOfData is called at this point in the
         // sequence instead. Fields from offset 52 on are read only after it returns, so any
         // reordering must keep this call between offsets 44 and 52.
-        ReadSection(e, ibBuffer, header);
+        ReadBaseOfData(e, ibBuffer, header);
         aji(ibBuffer, (uint*) (p + 52));
         aji(ibBuffer, (uint*) (p + 56));
         aji(ibBuffer, (uint*) (p + 60));
@@ -969,5 +972,496 @@ internal partial class Module1
 
         ajs(_Result, _First, _Last, _Dest, _Ptr_cat0, _Checked_cat0);
         return _Result;
+    }
+
+    internal static unsafe void aji(PeLib.InputBuffer* ibBuffer, uint* value)
+    {
+        *value = *(uint*) (ibBuffer->Data + ibBuffer->Position);
+        ibBuffer->Position += 4;
+    }
+
+    internal static unsafe void ajj(PeLib.InputBuffer* ibBuffer, ushort* value)
+    {
+        *value = *(ushort*) (ibBuffer->Data + ibBuffer->Position);
+        ibBuffer->Position += 2;
+    }
+
+    internal static unsafe void ajk(PeLib.InputBuffer* ibBuffer, byte* value)
+    {
+        *value = ibBuffer->Data[ibBuffer->Position];
+        ibBuffer->Position += 1;
+    }
+
+    /// <summary>
+    /// Resizes a byte table to _Newsize bytes; the bytes added take the value _Val.
+    /// </summary>
+    internal static unsafe void abh(std.cs* _Cont, uint _Newsize, byte _Val)
+    {
+        uint count = TableCount(_Cont, 1);
+
+        if (_Newsize > ByteBufferCapacity(_Cont))
+        {
+            var storage = (byte*) @new(_Newsize);
+
+            Buffer.MemoryCopy((void*) *(int*) ((byte*) _Cont + 4), storage, count, count);
+            delete((void*) *(int*) ((byte*) _Cont + 4));
+            *(int*) ((byte*) _Cont + 4) = (int) storage;
+            *(int*) ((byte*) _Cont + 12) = (int) (storage + _Newsize);
+        }
+        var first = (byte*) *(int*) ((byte*) _Cont + 4);
+
+        for (uint i = count; i < _Newsize; i++)
+        {
+            first[i] = _Val;
+        }
+        *(int*) ((byte*) _Cont + 8) = (int) (first + _Newsize);
+    }
+
+    internal static unsafe void acv(std.ae* _Left, int _Off)
+    {
+        AdvanceIterator(_Left, _Off, 40);
+    }
+
+    internal static unsafe void acy(std.am* _Left, int _Off)
+    {
+        AdvanceIterator(_Left, _Off, 8);
+    }
+
+    internal static unsafe void ady(std.es* _Left, int _Off)
+    {
+        AdvanceIterator(_Left, _Off, 1);
+    }
+
+    /// <summary>
+    /// Destroys an import directory entry: its DLL name and its two thunk tables.
+    /// </summary>
+    internal static unsafe void afw(std.SortKey* _Al, PeLib.ee* _Ptr)
+    {
+        DisposeString((std.ManagedBuffer*) ((byte*) _Ptr + 20));
+        FreeTable((byte*) _Ptr + 48);
+        FreeTable((byte*) _Ptr + 64);
+    }
+
+    internal static unsafe void afy(std.BitMask* _Al, PeLib.eh* _Ptr)
+    {
+        afw(null, (PeLib.ee*) _Ptr);
+    }
+
+    internal static unsafe void ajm(std.cs* _Left, byte* _First, byte* _Last, std.input_iterator_tag _Cat)
+    {
+        var count = (uint) (_Last - _First);
+
+        abh(_Left, 0, 0);
+        abh(_Left, count, 0);
+        Buffer.MemoryCopy(_First, (void*) *(int*) ((byte*) _Left + 4), count, count);
+    }
+
+    internal static unsafe void ajn(std.cs* _Left, byte* _First, byte* _Last, std.input_iterator_tag _Cat)
+    {
+        ajm(_Left, _First, _Last, _Cat);
+    }
+
+    /// <summary>
+    /// Copies the directories from _First to _Last to _Dest, and gives the iterator past the last
+    /// one copied.
+    /// </summary>
+    internal static unsafe void ajs(std.af* _Result, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _First, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Last, std.af _Dest, std._Nonscalar_ptr_iterator_tag _Ptr_cat0, std._Range_checked_iterator_tag _Checked_cat0)
+    {
+        var bytes = (long) ((byte*) _Last - (byte*) _First);
+
+        *_Result = _Dest;
+        AdvanceIterator(_Result, (int) (bytes >> 3), 8);
+        Buffer.MemoryCopy(_First, (void*) *(int*) ((byte*) &_Dest + 4), bytes, bytes);
+    }
+
+    /// <summary>
+    /// Moves an iterator (+0 its table, +4 its element) by _Off entries of the given size; it must
+    /// stay within the table's entries or just past the last.
+    /// </summary>
+    static unsafe void AdvanceIterator(void* _Left, int _Off, int size)
+    {
+        var table = (byte*) *(int*) _Left;
+        var position = *(int*) ((byte*) _Left + 4) + _Off * size;
+
+        if (table == null || position < *(int*) (table + 4) || position > *(int*) (table + 8))
+        {
+            _invalid_parameter(null, null, null, 0, 0);
+        }
+        *(int*) ((byte*) _Left + 4) = position;
+    }
+
+    internal static unsafe void Zero(void* block, uint size)
+    {
+        for (uint i = 0; i < size; i++)
+        {
+            ((byte*) block)[i] = 0;
+        }
+    }
+
+    internal static int CheckIndex(uint index, uint count)
+    {
+        if (index >= count)
+        {
+            unsafe
+            {
+                _invalid_parameter(null, null, null, 0, 0);
+            }
+        }
+        return (int) index;
+    }
+
+    /// <summary>
+    /// The tables below are laid out as SectionTableStruct: +4 first, +8 last, +12 end of storage.
+    /// </summary>
+    internal static unsafe uint TableCount(void* table, uint size)
+    {
+        return (uint) (*(int*) ((byte*) table + 8) - *(int*) ((byte*) table + 4)) / size;
+    }
+
+    internal static unsafe byte* TableEntry(void* table, uint index, uint size)
+    {
+        return (byte*) *(int*) ((byte*) table + 4) + CheckIndex(index, TableCount(table, size)) * size;
+    }
+
+    internal static unsafe void FreeTable(void* table)
+    {
+        delete((void*) *(int*) ((byte*) table + 4));
+        Zero((byte*) table + 4, 12);
+    }
+
+    /// <summary>
+    /// Replaces what a table holds by count zeroed entries, and returns the first.
+    /// </summary>
+    internal static unsafe byte* ResizeTable(void* table, uint count, uint size)
+    {
+        FreeTable(table);
+        var first = (byte*) @new(count * size);
+
+        Zero(first, count * size);
+        *(int*) ((byte*) table + 4) = (int) first;
+        *(int*) ((byte*) table + 8) = *(int*) ((byte*) table + 12) = (int) (first + count * size);
+        return first;
+    }
+
+    internal static unsafe void InsertTableEntry(void* table, uint position, uint size)
+    {
+        uint count = TableCount(table, size);
+
+        CheckIndex(position, count + 1);
+        var old = (byte*) *(int*) ((byte*) table + 4);
+        *(int*) ((byte*) table + 4) = 0;
+        var first = ResizeTable(table, count + 1, size);
+
+        Buffer.MemoryCopy(old, first, position * size, position * size);
+        Buffer.MemoryCopy(old + position * size, first + (position + 1) * size, (count - position) * size, (count - position) * size);
+        delete(old);
+    }
+
+    internal static unsafe void EraseTableEntry(void* table, uint position, uint size)
+    {
+        var entry = TableEntry(table, position, size);
+        var last = (byte*) *(int*) ((byte*) table + 8);
+
+        Buffer.MemoryCopy(entry + size, entry, last - entry - size, last - entry - size);
+        *(int*) ((byte*) table + 8) -= (int) size;
+    }
+
+    internal static unsafe PeLib.PELIB_IMAGE_SECTION_HEADER* Section(PeLib.PeHeaderStruct* e, uint number)
+    {
+        return SectionHeaderAt((std.SectionTableStruct*) ((byte*) e + 4), number);
+    }
+
+    internal static unsafe uint SectionCount(PeLib.PeHeaderStruct* e)
+    {
+        return SectionHeaderCount((std.SectionTableStruct*) ((byte*) e + 4));
+    }
+
+    internal static unsafe uint GetVirtualSize(PeLib.PeHeaderStruct* e, ushort number) { return Section(e, number)->VirtualSize; }
+    internal static unsafe uint GetVirtualAddress(PeLib.PeHeaderStruct* e, ushort number) { return Section(e, number)->VirtualAddress; }
+    internal static unsafe uint GetSizeOfRawData(PeLib.PeHeaderStruct* e, ushort number) { return Section(e, number)->SizeOfRawData; }
+    internal static unsafe uint GetPointerToRawData(PeLib.PeHeaderStruct* e, ushort number) { return Section(e, number)->PointerToRawData; }
+    internal static unsafe uint GetPointerToRelocations(PeLib.PeHeaderStruct* e, ushort number) { return Section(e, number)->PointerToRelocations; }
+    internal static unsafe uint GetPointerToLinenumbers(PeLib.PeHeaderStruct* e, ushort number) { return Section(e, number)->PointerToLinenumbers; }
+    internal static unsafe ushort GetNumberOfRelocations(PeLib.PeHeaderStruct* e, ushort number) { return Section(e, number)->NumberOfRelocations; }
+    internal static unsafe ushort GetNumberOfLinenumbers(PeLib.PeHeaderStruct* e, ushort number) { return Section(e, number)->NumberOfLinenumbers; }
+    internal static unsafe uint GetCharacteristics(PeLib.PeHeaderStruct* e, ushort number) { return Section(e, number)->Characteristics; }
+    internal static unsafe void SetVirtualSize(PeLib.PeHeaderStruct* e, ushort number, uint value) { Section(e, number)->VirtualSize = value; }
+    internal static unsafe void SetVirtualAddress(PeLib.PeHeaderStruct* e, ushort number, uint value) { Section(e, number)->VirtualAddress = value; }
+    internal static unsafe void SetSizeOfRawData(PeLib.PeHeaderStruct* e, ushort number, uint value) { Section(e, number)->SizeOfRawData = value; }
+    internal static unsafe void SetPointerToRawData(PeLib.PeHeaderStruct* e, ushort number, uint value) { Section(e, number)->PointerToRawData = value; }
+    internal static unsafe void SetPointerToRelocations(PeLib.PeHeaderStruct* e, ushort number, uint value) { Section(e, number)->PointerToRelocations = value; }
+    internal static unsafe void SetPointerToLinenumbers(PeLib.PeHeaderStruct* e, ushort number, uint value) { Section(e, number)->PointerToLinenumbers = value; }
+    internal static unsafe void SetNumberOfRelocations(PeLib.PeHeaderStruct* e, ushort number, uint value) { Section(e, number)->NumberOfRelocations = (ushort) value; }
+    internal static unsafe void SetNumberOfLinenumbers(PeLib.PeHeaderStruct* e, ushort number, uint value) { Section(e, number)->NumberOfLinenumbers = (ushort) value; }
+    internal static unsafe void SetCharacteristics(PeLib.PeHeaderStruct* e, ushort number, uint value) { Section(e, number)->Characteristics = value; }
+
+    internal static unsafe void RemoveSection(PeLib.PeHeaderStruct* e, uint position)
+    {
+        EraseTableEntry((byte*) e + 4, position, 40);
+    }
+
+    internal static unsafe void EnlargeLastSection(PeLib.PeHeaderStruct* e, uint size)
+    {
+        var last = Section(e, SectionCount(e) - 1);
+
+        last->SizeOfRawData += size;
+        last->VirtualSize += size;
+    }
+
+    internal static uint AlignUp(uint value, uint alignment)
+    {
+        return alignment == 0 ? value : (value + alignment - 1) / alignment * alignment;
+    }
+
+    /// <summary>
+    /// The bytes of a section in memory: its virtual size, or its raw size where that is 0.
+    /// </summary>
+    static unsafe uint MappedSize(PeLib.PELIB_IMAGE_SECTION_HEADER* section)
+    {
+        return section->VirtualSize != 0 ? section->VirtualSize : section->SizeOfRawData;
+    }
+
+    internal static unsafe uint CalcSizeOfImage(PeLib.PeHeaderStruct* e)
+    {
+        var header = (PeLib.PeHeader32*) e;
+        uint end = header->_SizeOfHeaders;
+
+        for (uint i = 0; i < SectionCount(e); i++)
+        {
+            end = Math.Max(end, Section(e, i)->VirtualAddress + MappedSize(Section(e, i)));
+        }
+        return AlignUp(end, header->_SectionAlignment);
+    }
+
+    /// <summary>
+    /// The RVA at which a section added after the others would start.
+    /// </summary>
+    internal static unsafe uint CalcRva(PeLib.PeHeaderStruct* e)
+    {
+        return CalcSizeOfImage(e);
+    }
+
+    /// <summary>
+    /// The file offset at which the raw data of a section added after the others would start.
+    /// </summary>
+    internal static unsafe uint CalcOffset(PeLib.PeHeaderStruct* e)
+    {
+        var header = (PeLib.PeHeader32*) e;
+        uint end = header->_SizeOfHeaders;
+
+        for (uint i = 0; i < SectionCount(e); i++)
+        {
+            end = Math.Max(end, Section(e, i)->PointerToRawData + Section(e, i)->SizeOfRawData);
+        }
+        return AlignUp(end, header->_FileAlignment);
+    }
+
+    /// <summary>
+    /// The first file offset that holds section data; everything before it is the headers, whose
+    /// offsets and RVAs are the same.
+    /// </summary>
+    internal static unsafe uint CalcStartOfCode(PeLib.PeHeaderStruct* e)
+    {
+        uint start = uint.MaxValue;
+
+        for (uint i = 0; i < SectionCount(e); i++)
+        {
+            if (Section(e, i)->SizeOfRawData != 0)
+            {
+                start = Math.Min(start, Section(e, i)->PointerToRawData);
+            }
+        }
+        return start != uint.MaxValue ? start : ((PeLib.PeHeader32*) e)->_SizeOfHeaders;
+    }
+
+    /// <summary>
+    /// The bytes between the end of the section table and the first section's data.
+    /// </summary>
+    internal static unsafe uint CalcSpaceAfterHeader(PeLib.PeHeaderStruct* e)
+    {
+        return CalcStartOfCode(e) - (((PeLib.PeHeader32*) e)->_Offset + ComputeDirectoriesSize((PeLib.br*) ((byte*) e + 20)) + SectionCount(e) * 40);
+    }
+
+    internal static unsafe ushort GetSectionWithOffset(PeLib.PeHeaderStruct* e, uint offset)
+    {
+        for (uint i = 0; i < SectionCount(e); i++)
+        {
+            if (offset >= Section(e, i)->PointerToRawData && offset - Section(e, i)->PointerToRawData < Section(e, i)->SizeOfRawData)
+            {
+                return (ushort) i;
+            }
+        }
+        return ushort.MaxValue;
+    }
+
+    internal static unsafe ushort GetSectionWithRva(PeLib.PeHeaderStruct* e, uint rva)
+    {
+        for (uint i = 0; i < SectionCount(e); i++)
+        {
+            if (rva >= Section(e, i)->VirtualAddress && rva - Section(e, i)->VirtualAddress < MappedSize(Section(e, i)))
+            {
+                return (ushort) i;
+            }
+        }
+        return ushort.MaxValue;
+    }
+
+    /// <summary>
+    /// uint.MaxValue where no section holds the RVA.
+    /// </summary>
+    internal static unsafe uint RvaToOffset(PeLib.PeHeaderStruct* e, uint rva)
+    {
+        if (rva < CalcStartOfCode(e))
+        {
+            return rva;
+        }
+        ushort number = GetSectionWithRva(e, rva);
+
+        return number == ushort.MaxValue ? uint.MaxValue : Section(e, number)->PointerToRawData + (rva - Section(e, number)->VirtualAddress);
+    }
+
+    /// <summary>
+    /// uint.MaxValue where no section holds the offset.
+    /// </summary>
+    internal static unsafe uint OffsetToVa(PeLib.PeHeaderStruct* e, uint offset)
+    {
+        if (offset < CalcStartOfCode(e))
+        {
+            return ((PeLib.PeHeader32*) e)->_ImageBase + offset;
+        }
+        ushort number = GetSectionWithOffset(e, offset);
+
+        return number == ushort.MaxValue ? uint.MaxValue : ((PeLib.PeHeader32*) e)->_ImageBase + Section(e, number)->VirtualAddress + (offset - Section(e, number)->PointerToRawData);
+    }
+
+    internal static unsafe void AddDataDirectory(PeLib.PeHeaderStruct* e, uint position)
+    {
+        InsertTableEntry((byte*) e + 144, position, 8);
+    }
+
+    internal static unsafe void RemoveDataDirectory(PeLib.PeHeaderStruct* e, uint position)
+    {
+        EraseTableEntry((byte*) e + 144, position, 8);
+    }
+
+    /// <summary>
+    /// Reads the NT headers at the offset, then NumberOfRvaAndSizes data directories, then
+    /// NumberOfSections section headers from where the optional header ends.
+    /// </summary>
+    internal static unsafe PeLib.error_code ReadPeHeader(PeLib.PeHeaderStruct* e, std.ManagedBuffer* filename, uint offset)
+    {
+        byte[] file = ReadFile(filename);
+
+        if (file == null)
+        {
+            return PeLib.error_code.ERROR_OPENING_FILE;
+        }
+        if ((ulong) offset + 120 > (ulong) file.Length)
+        {
+            return PeLib.error_code.ERROR_INVALID_FILE;
+        }
+        var header = (PeLib.PeHeader32*) e;
+
+        fixed (byte* data = file)
+        {
+            var ibBuffer = new PeLib.InputBuffer { Data = data, Size = (uint) file.Length, Position = offset };
+
+            ReadNtHeaders(e, &ibBuffer, (PeLib.br*) ((byte*) e + 20));
+            header->_Offset = offset;
+            ulong sections = (ulong) offset + 24 + header->_SizeOfOptionalHeader;
+
+            if ((ulong) offset + 120 + 8UL * header->_NumberOfRvaAndSizes > (ulong) file.Length
+                || sections + 40UL * header->_NumberOfSections > (ulong) file.Length)
+            {
+                return PeLib.error_code.ERROR_INVALID_FILE;
+            }
+            uint size = 8 * header->_NumberOfRvaAndSizes;
+            Buffer.MemoryCopy(data + offset + 120, ResizeTable((byte*) e + 144, header->_NumberOfRvaAndSizes, 8), size, size);
+            size = 40u * header->_NumberOfSections;
+            Buffer.MemoryCopy(data + sections, ResizeTable((byte*) e + 4, header->_NumberOfSections, 40), size, size);
+        }
+        return PeLib.error_code.NO_ERROR;
+    }
+
+    internal static unsafe void DestroyPeHeader(PeLib.PeHeaderStruct* e)
+    {
+        if (e != null)
+        {
+            FreeTable((byte*) e + 4);
+            FreeTable((byte*) e + 144);
+            delete(e);
+        }
+    }
+
+    internal static unsafe void ConstructExportDirectory(PeLib.PELIB_IMAGE_EXP_DIRECTORY* p0)
+    {
+        Zero(p0, 84);
+        CreateString((std.ManagedBuffer*) ((byte*) p0 + 40));
+    }
+
+    /// <summary>
+    /// Sets target to the NUL-terminated string at offset in the file; false where the file holds
+    /// none there.
+    /// </summary>
+    static unsafe bool AssignFileString(std.ManagedBuffer* target, byte* data, uint length, uint offset)
+    {
+        uint end = offset;
+
+        while (end < length && data[end] != 0)
+        {
+            end++;
+        }
+        if (end >= length)
+        {
+            return false;
+        }
+        AssignCString(target, (sbyte*) (data + offset));
+        return true;
+    }
+
+    /// <summary>
+    /// The whole file whose name the string holds, or null where it cannot be opened.
+    /// </summary>
+    static unsafe byte[] ReadFile(std.ManagedBuffer* filename)
+    {
+        try
+        {
+            return File.ReadAllBytes(new string(GetStringData(filename), 0, *(int*) ((byte*) filename + 20), Encoding.UTF8));
+        }
+        catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is NotSupportedException)
+        {
+            return null;
+        }
+    }
+
+    internal unsafe delegate PeLib.error_code FileLoader(std.ManagedBuffer* filename);
+
+    /// <summary>
+    /// Hands the file name to a native loader as a string, and throws what the loader's error code
+    /// gives through PeLibExceptionFactory.
+    /// </summary>
+    internal static unsafe void LoadFile(string filename, FileLoader load)
+    {
+        std.ManagedBuffer name;
+        PeLib.error_code error;
+
+        CreateString(&name);
+        try
+        {
+            fixed (byte* chars = Encoding.UTF8.GetBytes(filename + "\0"))
+            {
+                AssignCString(&name, (sbyte*) chars);
+            }
+            error = load(&name);
+        }
+        finally
+        {
+            DisposeString(&name);
+        }
+        PeLibNet.PeLibException exception = PeLibNet.PeLibExceptionFactory.GenerateException(error);
+        if (exception != null)
+        {
+            throw exception;
+        }
     }
 }

@@ -59,7 +59,7 @@ namespace PeLibNet
         {
             get
             {
-                return (int)global::Module1.GetExportNameCount(expdir);
+                return (int)global::Module1.CountExportFunctions(expdir);
             }
         }
 
@@ -77,14 +77,14 @@ namespace PeLibNet
         /// </summary>
         public unsafe void RemoveFunction(int index)
         {
-            global::Module1.SetExportOrdinalBase(expdir, (uint)index);
+            global::Module1.RemoveExportFunction(expdir, (uint)index);
         }
 
         public unsafe int Size
         {
             get
             {
-                return (int)global::Module1.GetExportFunctionCount(expdir);
+                return (int)global::Module1.GetExportDirectorySize(expdir);
             }
         }
 
@@ -96,11 +96,11 @@ namespace PeLibNet
         {
             get
             {
-                return (int)global::Module1.GetExportOrdinalCount(expdir);
+                return (int)global::Module1.GetExportOrdinalBase(expdir);
             }
             set
             {
-                global::Module1.SetExportMajorVersion(expdir, (uint)value);
+                global::Module1.SetExportOrdinalBase(expdir, (uint)value);
             }
         }
 
@@ -108,11 +108,11 @@ namespace PeLibNet
         {
             get
             {
-                return (int)global::Module1.GetExportAddressCount(expdir);
+                return (int)global::Module1.GetExportCharacteristics(expdir);
             }
             set
             {
-                global::Module1.SetExportMinorVersion(expdir, (uint)value);
+                global::Module1.SetExportCharacteristics(expdir, (uint)value);
             }
         }
 
@@ -120,7 +120,7 @@ namespace PeLibNet
         {
             get
             {
-                return (int)global::Module1.GetExportNamePointerCount(expdir);
+                return (int)global::Module1.GetExportTimeStamp(expdir);
             }
             set
             {
@@ -136,11 +136,11 @@ namespace PeLibNet
         {
             get
             {
-                return (int)global::Module1.GetExportOrdinalBase16(expdir);
+                return (int)global::Module1.GetExportMajorVersion(expdir);
             }
             set
             {
-                global::Module1.SetExportOrdinalBase16(expdir, (ushort)value);
+                global::Module1.SetExportMajorVersion(expdir, (ushort)value);
             }
         }
 
@@ -151,11 +151,11 @@ namespace PeLibNet
         {
             get
             {
-                return (int)global::Module1.GetExportMajorVersion(expdir);
+                return (int)global::Module1.GetExportMinorVersion(expdir);
             }
             set
             {
-                global::Module1.SetExportCharacteristics16(expdir, (ushort)value);
+                global::Module1.SetExportMinorVersion(expdir, (ushort)value);
             }
         }
 
@@ -163,7 +163,7 @@ namespace PeLibNet
         {
             get
             {
-                return (int)global::Module1.GetExportTimeStamp(expdir);
+                return (int)global::Module1.GetExportNameRva(expdir);
             }
             set
             {
@@ -175,31 +175,7 @@ namespace PeLibNet
         {
             get
             {
-                return (int)global::Module1.GetExportNameRva(expdir);
-            }
-            set
-            {
-                global::Module1.SetExportAddressRva(expdir, (uint)value);
-            }
-        }
-
-        public unsafe int NumberOfNames
-        {
-            get
-            {
-                return (int)global::Module1.GetExportAddressRva(expdir);
-            }
-            set
-            {
-                global::Module1.SetExportOrdinalRva(expdir, (uint)value);
-            }
-        }
-
-        public unsafe int AddressOfFunctions
-        {
-            get
-            {
-                return (int)global::Module1.GetExportOrdinalRva(expdir);
+                return (int)global::Module1.GetExportFunctionCount(expdir);
             }
             set
             {
@@ -207,11 +183,11 @@ namespace PeLibNet
             }
         }
 
-        public unsafe int AddressOfNames
+        public unsafe int NumberOfNames
         {
             get
             {
-                return (int)global::Module1.GetExportMinorVersion(expdir);
+                return (int)global::Module1.GetExportNamePointerCount(expdir);
             }
             set
             {
@@ -219,17 +195,60 @@ namespace PeLibNet
             }
         }
 
+        public unsafe int AddressOfFunctions
+        {
+            get
+            {
+                return (int)global::Module1.GetExportAddressRva(expdir);
+            }
+            set
+            {
+                global::Module1.SetExportAddressRva(expdir, (uint)value);
+            }
+        }
+
+        public unsafe int AddressOfNames
+        {
+            get
+            {
+                return (int)global::Module1.GetExportNamePointerRva(expdir);
+            }
+            set
+            {
+                global::Module1.SetExportNamePointerRva(expdir, (uint)value);
+            }
+        }
+
         public unsafe int AddressOfNameOrdinals
         {
             get
             {
-                return (int)global::Module1.GetExportFlags(expdir);
+                return (int)global::Module1.GetExportOrdinalRva(expdir);
             }
             set
             {
-                global::Module1.SetExportOrdinalCount(expdir, (uint)value);
+                global::Module1.SetExportOrdinalRva(expdir, (uint)value);
             }
         }
+        /// <summary>
+        /// Reads the export directory at the file offset, with the DLL name and each exported
+        /// function's address, name and ordinal; the PE header turns their RVAs into offsets.
+        /// </summary>
+        public unsafe void Read(string filename, int offset, int size, PeLibNet.PeHeader.PeHeader32 peHeader)
+        {
+            global::Module1.LoadFile(filename, name => (global::PeLib.error_code)global::Module1.ReadExportDirectory(expdir, name, (uint)offset, (uint)size, (global::PeLib.PeHeader*)peHeader.NativeHeader));
+        }
+
+        private unsafe void DestroyExportDirectory()
+        {
+            if (expdir != null)
+            {
+                global::Module1.ClearExportDirectory(expdir);
+                global::Module1.delete((void*)expdir);
+                expdir = null;
+            }
+        }
+
         /// <summary>
         /// Native state is released only when disposing is true. There is no finalizer here, so a
         /// caller that never calls Dispose leaves the native object alive.

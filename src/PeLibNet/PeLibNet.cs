@@ -7,7 +7,7 @@ internal partial class Module1
 {
     /// <summary>
     /// Maps the native three-state result onto the managed enum. Any native value other than VALID
-    /// or INVALID becomes Unknown, so new native codes never escape as raw values.
+    /// or INVALID becomes Indeterminable, so new native codes never escape as raw values.
     /// </summary>
     internal static PeLibNet.ValidCode ToValidCode(PeLib.valid_code code)
     {
@@ -20,7 +20,7 @@ internal partial class Module1
             }
             else
             {
-                result = PeLibNet.ValidCode.Unknown;
+                result = PeLibNet.ValidCode.Indeterminable;
             }
             return result;
         }
@@ -261,13 +261,20 @@ namespace PeLibNet.MzHeader
             // holds memory that the finally block has already freed.
             mzHeader = result;
         }
+        /// <summary>
+        /// Reads the DOS header from the start of the file.
+        /// </summary>
+        public unsafe void Read(string filename)
+        {
+            Module1.LoadFile(filename, name => Module1.LoadMzHeaderFromString(mzHeader, name));
+        }
         private unsafe void DeleteNativeHeader()
         {
             Module1.delete((void*)mzHeader);
         }
         /// <summary>
         /// Per-field check. The answer comes from the native validator and is converted by
-        /// ToValidCode, so the result is always Valid, Invalid or Unknown.
+        /// ToValidCode, so the result is always Valid, Invalid or Indeterminable.
         /// </summary>
         public unsafe PeLibNet.ValidCode IsValid(PeLibNet.MzHeader.MzHeaderFields @field)
         {
@@ -289,7 +296,7 @@ namespace PeLibNet.MzHeader
         {
             if (@field == PeLibNet.MzHeader.MzHeaderFields.Magic)
             {
-                Module1.SetMzField(mzHeader, PeLib.MzHeader.MzField.e_magic);
+                Module1.MakeMzFieldValid(mzHeader, PeLib.MzHeader.MzField.e_magic);
                 PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
                 // Subscribers learn only which field changed, not its old or new value. They must
                 // read the property again to see the result.
@@ -306,12 +313,12 @@ namespace PeLibNet.MzHeader
             }
         }
         /// <summary>
-        /// ResetMzHeader rewrites the entire native header. A single event reports All rather than
-        /// one event per field, so subscribers should reread every property.
+        /// MakeMzHeaderValid may rewrite any field that is invalid. A single event reports All rather
+        /// than one event per field, so subscribers should reread every property.
         /// </summary>
         public unsafe void MakeValid()
         {
-            Module1.ResetMzHeader(mzHeader);
+            Module1.MakeMzHeaderValid(mzHeader);
             PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
             PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.All);
             handler = valueChangedHandler;
@@ -344,7 +351,7 @@ namespace PeLibNet.MzHeader
             }
             set
             {
-                Module1.SetMzLastPageBytes(mzHeader, (ushort)value);
+                Module1.SetMzSignature(mzHeader, (ushort)value);
                 PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
                 PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.Magic);
                 handler = valueChangedHandler;
@@ -362,7 +369,7 @@ namespace PeLibNet.MzHeader
             }
             set
             {
-                Module1.SetMzPageCount(mzHeader, (ushort)value);
+                Module1.SetMzLastPageBytes(mzHeader, (ushort)value);
                 PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
                 PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.BytesOnLastPage);
                 handler = valueChangedHandler;
@@ -380,7 +387,7 @@ namespace PeLibNet.MzHeader
             }
             set
             {
-                Module1.SetMzRelocCount(mzHeader, (ushort)value);
+                Module1.SetMzPageCount(mzHeader, (ushort)value);
                 PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
                 PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.PagesInFile);
                 handler = valueChangedHandler;
@@ -398,7 +405,7 @@ namespace PeLibNet.MzHeader
             }
             set
             {
-                Module1.SetMzHeaderParagraphs(mzHeader, (ushort)value);
+                Module1.SetMzRelocCount(mzHeader, (ushort)value);
                 PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
                 PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.Relocations);
                 handler = valueChangedHandler;
@@ -416,7 +423,7 @@ namespace PeLibNet.MzHeader
             }
             set
             {
-                Module1.SetMzMinAlloc(mzHeader, (ushort)value);
+                Module1.SetMzHeaderParagraphs(mzHeader, (ushort)value);
                 PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
                 PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.SizeOfHeader);
                 handler = valueChangedHandler;
@@ -434,7 +441,7 @@ namespace PeLibNet.MzHeader
             }
             set
             {
-                Module1.SetMzMaxAlloc(mzHeader, (ushort)value);
+                Module1.SetMzMinAlloc(mzHeader, (ushort)value);
                 PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
                 PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.MinExtraParagraphs);
                 handler = valueChangedHandler;
@@ -452,7 +459,7 @@ namespace PeLibNet.MzHeader
             }
             set
             {
-                Module1.SetMzInitialSs(mzHeader, (ushort)value);
+                Module1.SetMzMaxAlloc(mzHeader, (ushort)value);
                 PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
                 PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.MaxExtraParagraphs);
                 handler = valueChangedHandler;
@@ -470,7 +477,7 @@ namespace PeLibNet.MzHeader
             }
             set
             {
-                Module1.SetMzInitialSp(mzHeader, (ushort)value);
+                Module1.SetMzInitialSs(mzHeader, (ushort)value);
                 PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
                 PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.SsValue);
                 handler = valueChangedHandler;
@@ -488,7 +495,7 @@ namespace PeLibNet.MzHeader
             }
             set
             {
-                Module1.SetMzChecksum(mzHeader, (ushort)value);
+                Module1.SetMzInitialSp(mzHeader, (ushort)value);
                 PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
                 PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.SpValue);
                 handler = valueChangedHandler;
@@ -506,7 +513,7 @@ namespace PeLibNet.MzHeader
             }
             set
             {
-                Module1.SetMzInitialIp(mzHeader, (ushort)value);
+                Module1.SetMzChecksum(mzHeader, (ushort)value);
                 PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
                 PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.Checksum);
                 handler = valueChangedHandler;
@@ -524,7 +531,7 @@ namespace PeLibNet.MzHeader
             }
             set
             {
-                Module1.SetMzInitialCs(mzHeader, (ushort)value);
+                Module1.SetMzInitialIp(mzHeader, (ushort)value);
                 PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
                 PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.IpValue);
                 handler = valueChangedHandler;
@@ -542,7 +549,7 @@ namespace PeLibNet.MzHeader
             }
             set
             {
-                Module1.SetMzRelocTableOffset(mzHeader, (ushort)value);
+                Module1.SetMzInitialCs(mzHeader, (ushort)value);
                 PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
                 PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.CsValue);
                 handler = valueChangedHandler;
@@ -560,7 +567,7 @@ namespace PeLibNet.MzHeader
             }
             set
             {
-                Module1.SetMzOverlayNumber(mzHeader, (ushort)value);
+                Module1.SetMzRelocTableOffset(mzHeader, (ushort)value);
                 PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
                 PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.AddrOfRelocationTable);
                 handler = valueChangedHandler;
@@ -578,7 +585,7 @@ namespace PeLibNet.MzHeader
             }
             set
             {
-                Module1.SetMzReserved(mzHeader, (ushort)value);
+                Module1.SetMzOverlayNumber(mzHeader, (ushort)value);
                 PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
                 PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.OverlayNumber);
                 handler = valueChangedHandler;
@@ -592,7 +599,7 @@ namespace PeLibNet.MzHeader
         {
             get
             {
-                return (short)Module1.GetMzReserved(mzHeader);
+                return (short)Module1.GetMzOemId(mzHeader);
             }
             set
             {
@@ -610,7 +617,7 @@ namespace PeLibNet.MzHeader
         {
             get
             {
-                return (short)Module1.GetMzOemId(mzHeader);
+                return (short)Module1.GetMzOemInfo(mzHeader);
             }
             set
             {
@@ -664,7 +671,7 @@ namespace PeLibNet.MzHeader
         /// </summary>
         public unsafe short get_ReservedWords1(int x)
         {
-            return (short)Module1.GetMzWordAt(mzHeader, (uint)x);
+            return (short)Module1.GetMzReservedWord(mzHeader, (uint)x);
         }
         /// <summary>
         /// One event with ReservedWords1 is raised per word written. It does not say which index
@@ -672,7 +679,7 @@ namespace PeLibNet.MzHeader
         /// </summary>
         public unsafe void set_ReservedWords1(int x, short value)
         {
-            Module1.SetMzFieldAt(mzHeader, (uint)x, (ushort)value);
+            Module1.SetMzReservedWord(mzHeader, (uint)x, (ushort)value);
             PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
             PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.ReservedWords1);
             handler = valueChangedHandler;
@@ -690,7 +697,7 @@ namespace PeLibNet.MzHeader
         }
         public unsafe short get_ReservedWords2(int x)
         {
-            return (short)Module1.GetMzByteAt(mzHeader, (uint)x);
+            return (short)Module1.GetMzReservedWord2(mzHeader, (uint)x);
         }
         /// <summary>
         /// Same pattern as set_ReservedWords1. A single ReservedWords2 event per write, with no
@@ -698,7 +705,7 @@ namespace PeLibNet.MzHeader
         /// </summary>
         public unsafe void set_ReservedWords2(int x, short value)
         {
-            Module1.SetMzWordAt(mzHeader, (uint)x, (ushort)value);
+            Module1.SetMzReservedWord2(mzHeader, (uint)x, (ushort)value);
             PeLibNet.MzHeader.MzHeaderValueChangedHandler handler;
             PeLibNet.MzHeader.MzHeaderValueChangedArguments args = new PeLibNet.MzHeader.MzHeaderValueChangedArguments(PeLibNet.MzHeader.MzHeaderFields.ReservedWords2);
             handler = valueChangedHandler;

@@ -20,8 +20,8 @@ namespace PeLibNet.PeHeader
         const int DataDirectorySize = 8;
 
         /// <summary>
-        /// Stays null until assigned elsewhere; every member dereferences it, so using the object
-        /// before then reads through a null pointer.
+        /// Allocated by the constructor and set to null by Dispose; every member dereferences it, so
+        /// using the object after Dispose reads through a null pointer.
         /// </summary>
         unsafe PeLib.PeHeader32 *peHeader = null;
 
@@ -165,7 +165,7 @@ namespace PeLibNet.PeHeader
         /// </summary>
         public unsafe ValidCode IsValid()
         {
-            return Module1.ToValidCode(Module1.ValidateSection((PeLib.PeHeaderStruct*)peHeader));
+            return Module1.ToValidCode(Module1.ValidatePeHeader((PeLib.PeHeaderStruct*)peHeader));
         }
 
         /// <summary>
@@ -579,10 +579,10 @@ namespace PeLibNet.PeHeader
         public unsafe int BaseOfData
         {
             // BaseOfData goes through helper calls rather than a direct field access.
-            get { return (int)Module1.GetPeHeader32Field(peHeader); }
+            get { return (int)Module1.GetBaseOfData(peHeader); }
             set 
             { 
-                Module1.SetPeHeader32Field(peHeader, (uint)value);
+                Module1.SetBaseOfData(peHeader, (uint)value);
                 PeHeaderChangedHandler h = OnPeHeaderChanged;
                 if (h != null)
                     h(new PeHeaderChangedArguments(PeHeaderFields.BaseOfData));
@@ -864,6 +864,89 @@ namespace PeLibNet.PeHeader
                        DataDirectoryFields.Rva, DataDirectoryChange.Removed));
         }
 
+        public unsafe PeHeader32()
+        {
+            peHeader = (PeLib.PeHeader32*)Module1.@new(164u);
+            // A zeroed header has empty tables.
+            Module1.Zero(peHeader, 164u);
+        }
+
+        /// <summary>
+        /// Reads the PE header, its data directories and its section table from the file.
+        /// </summary>
+        /// <param name="filename">The file.</param>
+        /// <param name="offset">The file offset of the PE header.</param>
+        public unsafe void Read(string filename, int offset)
+        {
+            Module1.LoadFile(filename, name => Module1.ReadPeHeader((PeLib.PeHeaderStruct*)peHeader, name, (uint)offset));
+        }
+
+        /// <summary>
+        /// The export table's entry in the data directory, 0 when there is none.
+        /// </summary>
+        public int IddExportRva
+        {
+            get { return CalcNumberOfRvaAndSizes > 0 ? GetImageDataDirectoryRva(0) : 0; }
+        }
+
+        public int IddExportSize
+        {
+            get { return CalcNumberOfRvaAndSizes > 0 ? GetImageDataDirectorySize(0) : 0; }
+        }
+
+        public virtual unsafe string GetSectionName(int sectionNumber)
+        {
+            byte* name = Module1.Section((PeLib.PeHeaderStruct*)peHeader, (ushort)sectionNumber)->Name;
+            int length = 0;
+            while (length < 8 && name[length] != 0)
+                length++;
+            return System.Text.Encoding.UTF8.GetString(name, length);
+        }
+
+        /// <summary>
+        /// Names longer than the field's 8 bytes are cut to 8; shorter ones are padded with zeros.
+        /// </summary>
+        public virtual unsafe void SetSectionName(int sectionNumber, string name)
+        {
+            byte* field = Module1.Section((PeLib.PeHeaderStruct*)peHeader, (ushort)sectionNumber)->Name;
+            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(name);
+            for (int i = 0; i < 8; i++)
+                field[i] = i < bytes.Length ? bytes[i] : (byte)0;
+        }
+
+        unsafe PeLib.PELIB_IMAGE_DATA_DIRECTORY* Directory(int number)
+        {
+            return Module1.DataDirectoryAt((std.DataDirectoryTableStruct*)((byte*)peHeader + DataDirectoryTableOffset), (uint)number);
+        }
+
+        public unsafe int GetImageDataDirectoryRva(int number)
+        {
+            return (int)Directory(number)->VirtualAddress;
+        }
+
+        public unsafe void SetImageDataDirectoryRva(int number, int value)
+        {
+            Directory(number)->VirtualAddress = (uint)value;
+            DataDirectoryChangedHandler ddc = OnDataDirectoryChanged;
+            if (ddc != null)
+                ddc(new DataDirectoryChangedArguments(number, 
+                       DataDirectoryFields.Rva, DataDirectoryChange.ValueChanged));
+        }
+
+        public unsafe int GetImageDataDirectorySize(int number)
+        {
+            return (int)Directory(number)->Size;
+        }
+
+        public unsafe void SetImageDataDirectorySize(int number, int value)
+        {
+            Directory(number)->Size = (uint)value;
+            DataDirectoryChangedHandler ddc = OnDataDirectoryChanged;
+            if (ddc != null)
+                ddc(new DataDirectoryChangedArguments(number, 
+                       DataDirectoryFields.Size, DataDirectoryChange.ValueChanged));
+        }
+
         #region IDisposable Members
 
         public void Dispose()
@@ -871,6 +954,15 @@ namespace PeLibNet.PeHeader
             // Standard dispose pattern: finalization is suppressed only after disposal completes.
             Dispose(true);
             GC.SuppressFinalize(this);
+        }
+
+        protected virtual unsafe void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Module1.DestroyPeHeader((PeLib.PeHeaderStruct*)peHeader);
+                peHeader = null;
+            }
         }
 
         #endregion
