@@ -1098,14 +1098,11 @@ internal partial class Module1
         }
     }
 
-    internal static int CheckIndex(uint index, uint count)
+    internal static unsafe int CheckIndex(uint index, uint count)
     {
         if (index >= count)
         {
-            unsafe
-            {
-                _invalid_parameter(null, null, null, 0, 0);
-            }
+            _invalid_parameter(null, null, null, 0, 0);
         }
         return (int) index;
     }
@@ -1364,7 +1361,7 @@ internal partial class Module1
 
         fixed (byte* data = file)
         {
-            var ibBuffer = new PeLib.InputBuffer { Data = data, Size = (uint) file.Length, Position = offset };
+            var ibBuffer = new PeLib.InputBuffer { Data = data, Position = offset };
 
             ReadNtHeaders(e, &ibBuffer, (PeLib.br*) ((byte*) e + 20));
             header->_Offset = offset;

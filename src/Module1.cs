@@ -693,8 +693,10 @@ internal partial class Module1
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static unsafe void MakeMzHeaderValid(PeLib.MzHeader* p0)
     {
-        MakeMzFieldValid(p0, PeLib.MzHeader.MzField.e_magic);
-        MakeMzFieldValid(p0, PeLib.MzHeader.MzField.e_lfanew);
+        for (var field = PeLib.MzHeader.MzField.e_magic; field <= PeLib.MzHeader.MzField.e_lfanew; field++)
+        {
+            MakeMzFieldValid(p0, field);
+        }
     }
 
     [SuppressUnmanagedCodeSecurity]

@@ -149,12 +149,12 @@ namespace PeLib
     }
 
     /// <summary>
-    /// Reads little-endian values from Size bytes at Data, starting at Position.
+    /// Reads little-endian values from Data, starting at Position; the caller checks beforehand that
+    /// the bytes are there.
     /// </summary>
     internal unsafe struct InputBuffer
     {
         public byte* Data;
-        public uint Size;
         public uint Position;
     }
 
