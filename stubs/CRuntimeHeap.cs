@@ -1,7 +1,7 @@
 // Stand-in for the C runtime heap behind operator new and delete (outside code, not part of this
 // library). The native structures keep their pointers in 4 bytes, so every block must lie below
-// 2 GB: each block is its own anonymous mapping from libc's mmap with MAP_32BIT, and comes back
-// zero-filled. Linux x86-64 only.
+// 2 GB: each block is its own anonymous mapping from libc's mmap, asked for at a low address hint
+// (MAP_32BIT as well, which only x86-64 kernels know), and comes back zero-filled. Linux.
 using System;
 using System.Runtime.InteropServices;
 
@@ -12,6 +12,11 @@ internal static class CRuntimeHeap
     /// Each block starts with its mapping's length; the caller gets the bytes after it.
     /// </summary>
     const int HeaderSize = 16;
+    /// <summary>
+    /// Hints run from Lowest up to Limit, each just past the last block handed out.
+    /// </summary>
+    const ulong Lowest = 0x10000000UL, Limit = 0x80000000UL, Step = 0x100000UL;
+    static ulong next = Lowest;
 
     [DllImport("libc", EntryPoint = "mmap", SetLastError = true)]
     static extern IntPtr mmap(IntPtr address, UIntPtr length, int protection, int flags, int fd, IntPtr offset);
@@ -22,16 +27,25 @@ internal static class CRuntimeHeap
     public static unsafe void* Allocate(uint size)
     {
         ulong length = (ulong)size + HeaderSize;
-        IntPtr block = mmap(IntPtr.Zero, (UIntPtr)length, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS | MAP_32BIT, -1, IntPtr.Zero);
-        if (block == new IntPtr(-1))
-            throw new OutOfMemoryException();
-        if ((ulong)block.ToInt64() + length > 0x80000000UL)
+        for (ulong tried = 0; tried < Limit; tried += Math.Max(length, Step))
         {
+            if (next + length > Limit)
+                next = Lowest;
+            IntPtr block = mmap((IntPtr)(long)next, (UIntPtr)length, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS | MAP_32BIT, -1, IntPtr.Zero);
+            if (block == new IntPtr(-1))
+                break;
+            ulong start = (ulong)block.ToInt64();
+            if (start + length <= Limit)
+            {
+                next = start + length;
+                *(ulong*)block = length;
+                return (byte*)block + HeaderSize;
+            }
+            // The hint was taken and the kernel placed the block high: try further on.
             munmap(block, (UIntPtr)length);
-            throw new OutOfMemoryException();
+            next += Math.Max(length, Step);
         }
-        *(ulong*)block = length;
-        return (byte*)block + HeaderSize;
+        throw new OutOfMemoryException();
     }
 
     public static unsafe void Free(void* pointer)
