@@ -842,8 +842,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// p1 is an index into the header. An index past the field count is not checked on this side of
-    /// the boundary.
+    /// p1 is an index into e_res (4 words). An index past the end is handed to _invalid_parameter.
     /// </summary>
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]

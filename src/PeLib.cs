@@ -113,7 +113,8 @@ namespace PeLib
     internal struct PeHeader { }
 
     /// <summary>
-    /// The NT headers: 120 fixed bytes, then the data directory table at +124.
+    /// The NT headers: 120 fixed bytes, then the data directory table at +124, whose first and last
+    /// pointers sit at +128 and +132.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 140)]
     internal struct br { }
