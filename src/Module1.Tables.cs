@@ -108,8 +108,9 @@ internal partial class Module1
         if (x != _Last)
         do
         {
-            // Export entries are 80 bytes apart, and each is passed to afw with the same _Al.
-            afw(_Al, x);
+            // Export entries are 80 bytes apart, and each is passed to DestroyExportEntry with the
+            // same _Al.
+            DestroyExportEntry(_Al, x);
             x = (PeLib.ee*) ((byte*) x + 80);
         }
         while (x != _Last);
@@ -122,8 +123,9 @@ internal partial class Module1
         if (x != _Last)
         do
         {
-            // Import entries also use an 80-byte stride, passed one at a time to afy.
-            afy(_Al, x);
+            // Import entries also use an 80-byte stride, passed one at a time to
+            // DestroyImportEntry.
+            DestroyImportEntry(_Al, x);
             x = (PeLib.eh*) ((byte*) x + 80);
         }
         while (x != _Last);
@@ -196,7 +198,7 @@ internal partial class Module1
 
     internal static unsafe void ResizeByteBuffer(std.cs* _Cont, uint _Newsize)
     {
-        abh(_Cont, _Newsize, (byte) 0);
+        ResizeByteBuffer(_Cont, _Newsize, (byte) 0);
     }
 
     internal static unsafe std.ab* BeginSectionHeaders(std.SectionTableStruct* _Right, std.ab* _Result)
@@ -387,7 +389,7 @@ internal partial class Module1
 
     internal static unsafe std.ab* AdvanceSectionHeaderIterator(std.ab* _Left, int _Off)
     {
-        acv((std.ae*) _Left, _Off);
+        AdvanceSectionHeaderConstIterator((std.ae*) _Left, _Off);
         return _Left;
     }
 
@@ -430,7 +432,7 @@ internal partial class Module1
 
     internal static unsafe std.af* AdvanceDataDirectoryIterator(std.af* _Left, int _Off)
     {
-        acy((std.am*) _Left, _Off);
+        AdvanceDataDirectoryConstIterator((std.am*) _Left, _Off);
         return _Left;
     }
 
@@ -709,7 +711,7 @@ internal partial class Module1
 
     internal static unsafe std.ak* AdvanceByteBufferIterator(std.ak* _Left, int _Off)
     {
-        ady((std.es*) _Left, _Off);
+        AdvanceStreamIterator((std.es*) _Left, _Off);
         return _Left;
     }
 
@@ -808,49 +810,49 @@ internal partial class Module1
     {
         var p = (byte*) header;
 
-        aji(ibBuffer, (uint*) p);
-        ajj(ibBuffer, (ushort*) (p + 4));
-        ajj(ibBuffer, (ushort*) (p + 6));
-        aji(ibBuffer, (uint*) (p + 8));
-        aji(ibBuffer, (uint*) (p + 12));
-        aji(ibBuffer, (uint*) (p + 16));
-        ajj(ibBuffer, (ushort*) (p + 20));
-        ajj(ibBuffer, (ushort*) (p + 22));
-        ajj(ibBuffer, (ushort*) (p + 24));
-        ajk(ibBuffer, p + 26);
-        ajk(ibBuffer, p + 27);
-        aji(ibBuffer, (uint*) (p + 28));
-        aji(ibBuffer, (uint*) (p + 32));
-        aji(ibBuffer, (uint*) (p + 36));
-        aji(ibBuffer, (uint*) (p + 40));
-        aji(ibBuffer, (uint*) (p + 44));
+        ReadUInt32(ibBuffer, (uint*) p);
+        ReadUInt16(ibBuffer, (ushort*) (p + 4));
+        ReadUInt16(ibBuffer, (ushort*) (p + 6));
+        ReadUInt32(ibBuffer, (uint*) (p + 8));
+        ReadUInt32(ibBuffer, (uint*) (p + 12));
+        ReadUInt32(ibBuffer, (uint*) (p + 16));
+        ReadUInt16(ibBuffer, (ushort*) (p + 20));
+        ReadUInt16(ibBuffer, (ushort*) (p + 22));
+        ReadUInt16(ibBuffer, (ushort*) (p + 24));
+        ReadByte(ibBuffer, p + 26);
+        ReadByte(ibBuffer, p + 27);
+        ReadUInt32(ibBuffer, (uint*) (p + 28));
+        ReadUInt32(ibBuffer, (uint*) (p + 32));
+        ReadUInt32(ibBuffer, (uint*) (p + 36));
+        ReadUInt32(ibBuffer, (uint*) (p + 40));
+        ReadUInt32(ibBuffer, (uint*) (p + 44));
         // Offset 48 is not read by this method; ReadBaseOfData is called at this point in the
         // sequence instead. Fields from offset 52 on are read only after it returns, so any
         // reordering must keep this call between offsets 44 and 52.
         ReadBaseOfData(e, ibBuffer, header);
-        aji(ibBuffer, (uint*) (p + 52));
-        aji(ibBuffer, (uint*) (p + 56));
-        aji(ibBuffer, (uint*) (p + 60));
-        ajj(ibBuffer, (ushort*) (p + 64));
-        ajj(ibBuffer, (ushort*) (p + 66));
-        ajj(ibBuffer, (ushort*) (p + 68));
-        ajj(ibBuffer, (ushort*) (p + 70));
-        ajj(ibBuffer, (ushort*) (p + 72));
-        ajj(ibBuffer, (ushort*) (p + 74));
-        aji(ibBuffer, (uint*) (p + 76));
-        aji(ibBuffer, (uint*) (p + 80));
-        aji(ibBuffer, (uint*) (p + 84));
-        aji(ibBuffer, (uint*) (p + 88));
-        ajj(ibBuffer, (ushort*) (p + 92));
-        ajj(ibBuffer, (ushort*) (p + 94));
-        aji(ibBuffer, (uint*) (p + 96));
-        aji(ibBuffer, (uint*) (p + 100));
-        aji(ibBuffer, (uint*) (p + 104));
-        aji(ibBuffer, (uint*) (p + 108));
-        aji(ibBuffer, (uint*) (p + 112));
+        ReadUInt32(ibBuffer, (uint*) (p + 52));
+        ReadUInt32(ibBuffer, (uint*) (p + 56));
+        ReadUInt32(ibBuffer, (uint*) (p + 60));
+        ReadUInt16(ibBuffer, (ushort*) (p + 64));
+        ReadUInt16(ibBuffer, (ushort*) (p + 66));
+        ReadUInt16(ibBuffer, (ushort*) (p + 68));
+        ReadUInt16(ibBuffer, (ushort*) (p + 70));
+        ReadUInt16(ibBuffer, (ushort*) (p + 72));
+        ReadUInt16(ibBuffer, (ushort*) (p + 74));
+        ReadUInt32(ibBuffer, (uint*) (p + 76));
+        ReadUInt32(ibBuffer, (uint*) (p + 80));
+        ReadUInt32(ibBuffer, (uint*) (p + 84));
+        ReadUInt32(ibBuffer, (uint*) (p + 88));
+        ReadUInt16(ibBuffer, (ushort*) (p + 92));
+        ReadUInt16(ibBuffer, (ushort*) (p + 94));
+        ReadUInt32(ibBuffer, (uint*) (p + 96));
+        ReadUInt32(ibBuffer, (uint*) (p + 100));
+        ReadUInt32(ibBuffer, (uint*) (p + 104));
+        ReadUInt32(ibBuffer, (uint*) (p + 108));
+        ReadUInt32(ibBuffer, (uint*) (p + 112));
         // This last 4-byte field ends at offset 120, which is the fixed size that
         // ComputeDirectoriesSize adds the directory bytes to.
-        aji(ibBuffer, (uint*) (p + 116));
+        ReadUInt32(ibBuffer, (uint*) (p + 116));
     }
 
     internal static unsafe uint* SelectLargerPointer(uint* _Left, uint* _Right)
@@ -862,14 +864,14 @@ internal partial class Module1
     internal static unsafe std.cs* AssignByteRange(std.cs* _Left, byte* _First, byte* _Last)
     {
         std.input_iterator_tag _Cat = default(std.input_iterator_tag);
-        ajm(_Left, _First, _Last, _Cat);
+        AssignByteRangeTagged(_Left, _First, _Last, _Cat);
         return _Left;
     }
 
     internal static unsafe void ReplaceByteRange(std.cs* _Left, byte* _First, byte* _Last)
     {
         std.input_iterator_tag _Cat = default(std.input_iterator_tag);
-        ajn(_Left, _First, _Last, _Cat);
+        ReplaceByteRangeTagged(_Left, _First, _Last, _Cat);
     }
 
     /// <summary>
@@ -941,7 +943,7 @@ internal partial class Module1
         if (_First != _Last)
         do
         {
-            afw(_Al, _First);
+            DestroyExportEntry(_Al, _First);
             _First = (PeLib.ee*) ((byte*) _First + 80);
         }
         while (_First != _Last);
@@ -959,7 +961,7 @@ internal partial class Module1
         if (_First != _Last)
         do
         {
-            afy(_Al, _First);
+            DestroyImportEntry(_Al, _First);
             _First = (PeLib.eh*) ((byte*) _First + 80);
         }
         while (_First != _Last);
@@ -970,23 +972,23 @@ internal partial class Module1
         std._Nonscalar_ptr_iterator_tag _Ptr_cat0 = default(std._Nonscalar_ptr_iterator_tag);
         std._Range_checked_iterator_tag _Checked_cat0 = default(std._Range_checked_iterator_tag);
 
-        ajs(_Result, _First, _Last, _Dest, _Ptr_cat0, _Checked_cat0);
+        CopyDataDirectoryRangeTagged(_Result, _First, _Last, _Dest, _Ptr_cat0, _Checked_cat0);
         return _Result;
     }
 
-    internal static unsafe void aji(PeLib.InputBuffer* ibBuffer, uint* value)
+    internal static unsafe void ReadUInt32(PeLib.InputBuffer* ibBuffer, uint* value)
     {
         *value = *(uint*) (ibBuffer->Data + ibBuffer->Position);
         ibBuffer->Position += 4;
     }
 
-    internal static unsafe void ajj(PeLib.InputBuffer* ibBuffer, ushort* value)
+    internal static unsafe void ReadUInt16(PeLib.InputBuffer* ibBuffer, ushort* value)
     {
         *value = *(ushort*) (ibBuffer->Data + ibBuffer->Position);
         ibBuffer->Position += 2;
     }
 
-    internal static unsafe void ajk(PeLib.InputBuffer* ibBuffer, byte* value)
+    internal static unsafe void ReadByte(PeLib.InputBuffer* ibBuffer, byte* value)
     {
         *value = ibBuffer->Data[ibBuffer->Position];
         ibBuffer->Position += 1;
@@ -995,7 +997,7 @@ internal partial class Module1
     /// <summary>
     /// Resizes a byte table to _Newsize bytes; the bytes added take the value _Val.
     /// </summary>
-    internal static unsafe void abh(std.cs* _Cont, uint _Newsize, byte _Val)
+    internal static unsafe void ResizeByteBuffer(std.cs* _Cont, uint _Newsize, byte _Val)
     {
         uint count = TableCount(_Cont, 1);
 
@@ -1017,55 +1019,56 @@ internal partial class Module1
         *(int*) ((byte*) _Cont + 8) = (int) (first + _Newsize);
     }
 
-    internal static unsafe void acv(std.ae* _Left, int _Off)
+    internal static unsafe void AdvanceSectionHeaderConstIterator(std.ae* _Left, int _Off)
     {
         AdvanceIterator(_Left, _Off, 40);
     }
 
-    internal static unsafe void acy(std.am* _Left, int _Off)
+    internal static unsafe void AdvanceDataDirectoryConstIterator(std.am* _Left, int _Off)
     {
         AdvanceIterator(_Left, _Off, 8);
     }
 
-    internal static unsafe void ady(std.es* _Left, int _Off)
+    internal static unsafe void AdvanceStreamIterator(std.es* _Left, int _Off)
     {
         AdvanceIterator(_Left, _Off, 1);
     }
 
     /// <summary>
-    /// Destroys an import directory entry: its DLL name and its two thunk tables.
+    /// Destroys an entry: its name string at +20 and its two tables at +48 and +64. Import
+    /// entries have the same layout.
     /// </summary>
-    internal static unsafe void afw(std.SortKey* _Al, PeLib.ee* _Ptr)
+    internal static unsafe void DestroyExportEntry(std.SortKey* _Al, PeLib.ee* _Ptr)
     {
         DisposeString((std.ManagedBuffer*) ((byte*) _Ptr + 20));
         FreeTable((byte*) _Ptr + 48);
         FreeTable((byte*) _Ptr + 64);
     }
 
-    internal static unsafe void afy(std.BitMask* _Al, PeLib.eh* _Ptr)
+    internal static unsafe void DestroyImportEntry(std.BitMask* _Al, PeLib.eh* _Ptr)
     {
-        afw(null, (PeLib.ee*) _Ptr);
+        DestroyExportEntry(null, (PeLib.ee*) _Ptr);
     }
 
-    internal static unsafe void ajm(std.cs* _Left, byte* _First, byte* _Last, std.input_iterator_tag _Cat)
+    internal static unsafe void AssignByteRangeTagged(std.cs* _Left, byte* _First, byte* _Last, std.input_iterator_tag _Cat)
     {
         var count = (uint) (_Last - _First);
 
-        abh(_Left, 0, 0);
-        abh(_Left, count, 0);
+        ResizeByteBuffer(_Left, 0, 0);
+        ResizeByteBuffer(_Left, count, 0);
         Buffer.MemoryCopy(_First, (void*) *(int*) ((byte*) _Left + 4), count, count);
     }
 
-    internal static unsafe void ajn(std.cs* _Left, byte* _First, byte* _Last, std.input_iterator_tag _Cat)
+    internal static unsafe void ReplaceByteRangeTagged(std.cs* _Left, byte* _First, byte* _Last, std.input_iterator_tag _Cat)
     {
-        ajm(_Left, _First, _Last, _Cat);
+        AssignByteRangeTagged(_Left, _First, _Last, _Cat);
     }
 
     /// <summary>
     /// Copies the directories from _First to _Last to _Dest, and gives the iterator past the last
     /// one copied.
     /// </summary>
-    internal static unsafe void ajs(std.af* _Result, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _First, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Last, std.af _Dest, std._Nonscalar_ptr_iterator_tag _Ptr_cat0, std._Range_checked_iterator_tag _Checked_cat0)
+    internal static unsafe void CopyDataDirectoryRangeTagged(std.af* _Result, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _First, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Last, std.af _Dest, std._Nonscalar_ptr_iterator_tag _Ptr_cat0, std._Range_checked_iterator_tag _Checked_cat0)
     {
         var bytes = (long) ((byte*) _Last - (byte*) _First);
 

@@ -1029,7 +1029,7 @@ internal partial class Module1
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static unsafe void ReadBaseOfData(PeLib.PeHeaderStruct* p0, PeLib.InputBuffer* p1, PeLib.br* p2)
     {
-        aji(p1, (uint*) ((byte*) p2 + 48));
+        ReadUInt32(p1, (uint*) ((byte*) p2 + 48));
     }
 
     [SuppressUnmanagedCodeSecurity]
