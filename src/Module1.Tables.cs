@@ -101,7 +101,7 @@ internal partial class Module1
         return (PeLib.PELIB_IMAGE_SECTION_HEADER*) @new(_Count *= 40);
     }
 
-    internal static unsafe void DestroyExportEntryRange(PeLib.ee* _First, PeLib.ee* _Last, std.SortKey* _Al)
+    internal static unsafe void DestroyExportEntryRange(PeLib.ExportEntry* _First, PeLib.ExportEntry* _Last, std.SortKey* _Al)
     {
         var x = _First;
 
@@ -111,12 +111,12 @@ internal partial class Module1
             // Export entries are 80 bytes apart, and each is passed to DestroyExportEntry with the
             // same _Al.
             DestroyExportEntry(_Al, x);
-            x = (PeLib.ee*) ((byte*) x + 80);
+            x = (PeLib.ExportEntry*) ((byte*) x + 80);
         }
         while (x != _Last);
     }
 
-    internal static unsafe void DestroyImportEntryRange(PeLib.eh* _First, PeLib.eh* _Last, std.BitMask* _Al)
+    internal static unsafe void DestroyImportEntryRange(PeLib.ImportEntry* _First, PeLib.ImportEntry* _Last, std.BitMask* _Al)
     {
         var x = _First;
 
@@ -126,7 +126,7 @@ internal partial class Module1
             // Import entries also use an 80-byte stride, passed one at a time to
             // DestroyImportEntry.
             DestroyImportEntry(_Al, x);
-            x = (PeLib.eh*) ((byte*) x + 80);
+            x = (PeLib.ImportEntry*) ((byte*) x + 80);
         }
         while (x != _Last);
     }
@@ -137,7 +137,7 @@ internal partial class Module1
         return (PeLib.PELIB_IMAGE_DATA_DIRECTORY*) @new(_Count <<= 3);
     }
 
-    internal static unsafe std.af* BeginDataDirectories(std.DataDirectoryTableStruct* _Left, std.af* _Result)
+    internal static unsafe std.DataDirectoryIterator* BeginDataDirectories(std.DataDirectoryTableStruct* _Left, std.DataDirectoryIterator* _Result)
     {
         var _Last = (uint) *(int*) ((byte*) _Left + 4);
 
@@ -196,12 +196,12 @@ internal partial class Module1
         return (PeLib.PELIB_IMAGE_DATA_DIRECTORY*) ((int) (_Pos * 8) + *(int*) ((byte*) _Cont + 4));
     }
 
-    internal static unsafe void ResizeByteBuffer(std.cs* _Cont, uint _Newsize)
+    internal static unsafe void ResizeByteBuffer(std.ByteBufferStruct* _Cont, uint _Newsize)
     {
         ResizeByteBuffer(_Cont, _Newsize, (byte) 0);
     }
 
-    internal static unsafe std.ab* BeginSectionHeaders(std.SectionTableStruct* _Right, std.ab* _Result)
+    internal static unsafe std.SectionHeaderIterator* BeginSectionHeaders(std.SectionTableStruct* _Right, std.SectionHeaderIterator* _Result)
     {
         var _Last = (uint) *(int*) ((byte*) _Right + 4);
 
@@ -215,7 +215,7 @@ internal partial class Module1
         return _Result;
     }
 
-    internal static unsafe std.ae* BeginSectionHeadersConst(std.SectionTableStruct* _Right, std.ae* _Result)
+    internal static unsafe std.SectionHeaderConstIterator* BeginSectionHeadersConst(std.SectionTableStruct* _Right, std.SectionHeaderConstIterator* _Result)
     {
         var _Last = (uint) *(int*) ((byte*) _Right + 4);
 
@@ -229,7 +229,7 @@ internal partial class Module1
         return _Result;
     }
 
-    internal static unsafe std.ab* EndSectionHeaders(std.SectionTableStruct* _Left, std.ab* _Result)
+    internal static unsafe std.SectionHeaderIterator* EndSectionHeaders(std.SectionTableStruct* _Left, std.SectionHeaderIterator* _Result)
     {
         var _First = (uint) *(int*) ((byte*) _Left + 8);
 
@@ -245,7 +245,7 @@ internal partial class Module1
         return _Result;
     }
 
-    internal static unsafe std.ae* EndSectionHeadersConst(std.SectionTableStruct* _Left, std.ae* _Result)
+    internal static unsafe std.SectionHeaderConstIterator* EndSectionHeadersConst(std.SectionTableStruct* _Left, std.SectionHeaderConstIterator* _Result)
     {
         var _First = (uint) *(int*) ((byte*) _Left + 8);
 
@@ -303,7 +303,7 @@ internal partial class Module1
     /// Returns the byte size of the fixed header plus its data directory table. The table's first
     /// and last pointers sit at offsets 128 and 132 of the header.
     /// </summary>
-    internal static unsafe uint ComputeDirectoriesSize(PeLib.br* _Cont)
+    internal static unsafe uint ComputeDirectoriesSize(PeLib.PELIB_IMAGE_NT_HEADERS* _Cont)
     {
         var x = (uint) *(int*) ((byte*) _Cont + 128);
         int v;
@@ -339,7 +339,7 @@ internal partial class Module1
         return (uint) v;
     }
 
-    internal static unsafe stdext.ah* SectionHeaderIteratorAt(std.SectionTableStruct* _Cont, stdext.ah* _It, PeLib.PELIB_IMAGE_SECTION_HEADER* _Ptr)
+    internal static unsafe stdext.SectionHeaderCheckedIterator* SectionHeaderIteratorAt(std.SectionTableStruct* _Cont, stdext.SectionHeaderCheckedIterator* _It, PeLib.PELIB_IMAGE_SECTION_HEADER* _Ptr)
     {
         var _Left = (uint) *(int*) ((byte*) _Cont + 4);
         int x;
@@ -373,7 +373,7 @@ internal partial class Module1
         return _It;
     }
 
-    internal static unsafe std.ab* InitSectionHeaderIterator(std.ab* _Left, PeLib.PELIB_IMAGE_SECTION_HEADER* _Ptr, std._Container_base* _Pvector)
+    internal static unsafe std.SectionHeaderIterator* InitSectionHeaderIterator(std.SectionHeaderIterator* _Left, PeLib.PELIB_IMAGE_SECTION_HEADER* _Ptr, std._Container_base* _Pvector)
     {
         *(int*) _Left = 0;
         // The pointer must lie within [first, last] of the container, inclusive of last, so an end
@@ -387,13 +387,13 @@ internal partial class Module1
         return _Left;
     }
 
-    internal static unsafe std.ab* AdvanceSectionHeaderIterator(std.ab* _Left, int _Off)
+    internal static unsafe std.SectionHeaderIterator* AdvanceSectionHeaderIterator(std.SectionHeaderIterator* _Left, int _Off)
     {
-        AdvanceSectionHeaderConstIterator((std.ae*) _Left, _Off);
+        AdvanceSectionHeaderConstIterator((std.SectionHeaderConstIterator*) _Left, _Off);
         return _Left;
     }
 
-    internal static unsafe int SectionHeaderIteratorDistance(std.ab* _Left, std.ae* _Right)
+    internal static unsafe int SectionHeaderIteratorDistance(std.SectionHeaderIterator* _Left, std.SectionHeaderConstIterator* _Right)
     {
         // Both iterators must belong to the same non-null container; the container word at offset
         // 0 is what is compared.
@@ -406,7 +406,7 @@ internal partial class Module1
         return (*(int*) ((byte*) _Left + 4) - *(int*) ((byte*) _Right + 4)) / 40;
     }
 
-    internal static unsafe std.ae* InitSectionHeaderConstIterator(std.ae* _Left, PeLib.PELIB_IMAGE_SECTION_HEADER* _Ptr, std._Container_base* _Pvector)
+    internal static unsafe std.SectionHeaderConstIterator* InitSectionHeaderConstIterator(std.SectionHeaderConstIterator* _Left, PeLib.PELIB_IMAGE_SECTION_HEADER* _Ptr, std._Container_base* _Pvector)
     {
         *(int*) _Left = 0;
         if (_Pvector == null || (uint) *(int*) ((byte*) _Pvector + 4) > (uint) _Ptr || (uint) _Ptr > (uint) *(int*) ((byte*) _Pvector + 8))
@@ -418,7 +418,7 @@ internal partial class Module1
         return _Left;
     }
 
-    internal static unsafe std.af* InitDataDirectoryIterator(std.af* _Left, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Ptr, std._Container_base* _Pvector)
+    internal static unsafe std.DataDirectoryIterator* InitDataDirectoryIterator(std.DataDirectoryIterator* _Left, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Ptr, std._Container_base* _Pvector)
     {
         *(int*) _Left = 0;
         if (_Pvector == null || (uint) *(int*) ((byte*) _Pvector + 4) > (uint) _Ptr || (uint) _Ptr > (uint) *(int*) ((byte*) _Pvector + 8))
@@ -430,13 +430,13 @@ internal partial class Module1
         return _Left;
     }
 
-    internal static unsafe std.af* AdvanceDataDirectoryIterator(std.af* _Left, int _Off)
+    internal static unsafe std.DataDirectoryIterator* AdvanceDataDirectoryIterator(std.DataDirectoryIterator* _Left, int _Off)
     {
-        AdvanceDataDirectoryConstIterator((std.am*) _Left, _Off);
+        AdvanceDataDirectoryConstIterator((std.DataDirectoryConstIterator*) _Left, _Off);
         return _Left;
     }
 
-    internal static unsafe int DataDirectoryIteratorDistance(std.af* _Left, std.am* _Right)
+    internal static unsafe int DataDirectoryIteratorDistance(std.DataDirectoryIterator* _Left, std.DataDirectoryConstIterator* _Right)
     {
         if (*(int*) _Left == 0 || *(int*) _Left != *(int*) _Right)
         {
@@ -447,7 +447,7 @@ internal partial class Module1
         return (*(int*) ((byte*) _Left + 4) - *(int*) ((byte*) _Right + 4)) >> 3;
     }
 
-    internal static unsafe PeLib.PELIB_IMAGE_SECTION_HEADER* DereferenceSectionHeaderIterator(stdext.ah* _It)
+    internal static unsafe PeLib.PELIB_IMAGE_SECTION_HEADER* DereferenceSectionHeaderIterator(stdext.SectionHeaderCheckedIterator* _It)
     {
         // Address = base at offset 4 + index at offset 8 * 40. The index is not checked again
         // here.
@@ -457,7 +457,7 @@ internal partial class Module1
     /// <summary>
     /// Only the container word at offset 0 is cleared; other fields are left as they were.
     /// </summary>
-    internal static unsafe std.en* ResetIteratorState(std.en* _Left)
+    internal static unsafe std.IteratorState* ResetIteratorState(std.IteratorState* _Left)
     {
         *(int*) _Left = 0;
         return _Left;
@@ -479,7 +479,7 @@ internal partial class Module1
         return (uint) v;
     }
 
-    internal static unsafe stdext.ai* DataDirectoryIteratorAt(std.DataDirectoryTableStruct* _Cont, stdext.ai* _It, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Ptr)
+    internal static unsafe stdext.DataDirectoryCheckedIterator* DataDirectoryIteratorAt(std.DataDirectoryTableStruct* _Cont, stdext.DataDirectoryCheckedIterator* _It, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Ptr)
     {
         var _Left = (uint) *(int*) ((byte*) _Cont + 4);
         int x;
@@ -510,7 +510,7 @@ internal partial class Module1
         return _It;
     }
 
-    internal static unsafe std.ak* BeginByteBuffer(std.cs* _Right, std.ak* _Result)
+    internal static unsafe std.ByteBufferIterator* BeginByteBuffer(std.ByteBufferStruct* _Right, std.ByteBufferIterator* _Result)
     {
         var _Last = (uint) *(int*) ((byte*) _Right + 4);
 
@@ -524,7 +524,7 @@ internal partial class Module1
         return _Result;
     }
 
-    internal static unsafe std.ak* EndByteBuffer(std.cs* _Left, std.ak* _Result)
+    internal static unsafe std.ByteBufferIterator* EndByteBuffer(std.ByteBufferStruct* _Left, std.ByteBufferIterator* _Result)
     {
         var _First = (uint) *(int*) ((byte*) _Left + 8);
 
@@ -538,7 +538,7 @@ internal partial class Module1
         return _Result;
     }
 
-    internal static unsafe stdext.PointerRange* ByteBufferIteratorAt(std.cs* _Cont, stdext.PointerRange* _It, byte* _Ptr)
+    internal static unsafe stdext.PointerRange* ByteBufferIteratorAt(std.ByteBufferStruct* _Cont, stdext.PointerRange* _It, byte* _Ptr)
     {
         var _Left = (uint) *(int*) ((byte*) _Cont + 4);
         int x;
@@ -570,7 +570,7 @@ internal partial class Module1
         return _It;
     }
 
-    internal static unsafe int SectionHeaderConstIteratorDistance(std.ae* _Left, std.ae* _Right)
+    internal static unsafe int SectionHeaderConstIteratorDistance(std.SectionHeaderConstIterator* _Left, std.SectionHeaderConstIterator* _Right)
     {
         if (*(int*) _Left == 0 || *(int*) _Left != *(int*) _Right)
         {
@@ -579,7 +579,7 @@ internal partial class Module1
         return (*(int*) ((byte*) _Left + 4) - *(int*) ((byte*) _Right + 4)) / 40;
     }
 
-    internal static unsafe std.am* InitDataDirectoryConstIterator(std.am* _Left, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Ptr, std._Container_base* _Pvector)
+    internal static unsafe std.DataDirectoryConstIterator* InitDataDirectoryConstIterator(std.DataDirectoryConstIterator* _Left, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Ptr, std._Container_base* _Pvector)
     {
         *(int*) _Left = 0;
         if (_Pvector == null || (uint) *(int*) ((byte*) _Pvector + 4) > (uint) _Ptr || (uint) _Ptr > (uint) *(int*) ((byte*) _Pvector + 8))
@@ -591,7 +591,7 @@ internal partial class Module1
         return _Left;
     }
 
-    internal static unsafe int DataDirectoryConstIteratorDistance(std.am* _Left, std.am* _Right)
+    internal static unsafe int DataDirectoryConstIteratorDistance(std.DataDirectoryConstIterator* _Left, std.DataDirectoryConstIterator* _Right)
     {
         if (*(int*) _Left == 0 || *(int*) _Left != *(int*) _Right)
         {
@@ -600,7 +600,7 @@ internal partial class Module1
         return (*(int*) ((byte*) _Left + 4) - *(int*) ((byte*) _Right + 4)) >> 3;
     }
 
-    internal static unsafe stdext.ah* MakeSectionHeaderIteratorRange(stdext.ah* _It, PeLib.PELIB_IMAGE_SECTION_HEADER* _Cont, uint _S, uint _Index)
+    internal static unsafe stdext.SectionHeaderCheckedIterator* MakeSectionHeaderIteratorRange(stdext.SectionHeaderCheckedIterator* _It, PeLib.PELIB_IMAGE_SECTION_HEADER* _Cont, uint _S, uint _Index)
     {
         *(int*) _It = 0;
         // An index equal to the size is allowed and marks one past the last element. Only a larger
@@ -615,7 +615,7 @@ internal partial class Module1
         return _It;
     }
 
-    internal static unsafe stdext.ai* MakeDataDirectoryIteratorRange(stdext.ai* _It, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Cont, uint _S, uint _Index)
+    internal static unsafe stdext.DataDirectoryCheckedIterator* MakeDataDirectoryIteratorRange(stdext.DataDirectoryCheckedIterator* _It, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Cont, uint _S, uint _Index)
     {
         *(int*) _It = 0;
         if (_Index > _S)
@@ -628,7 +628,7 @@ internal partial class Module1
         return _It;
     }
 
-    internal static unsafe PeLib.PELIB_IMAGE_DATA_DIRECTORY* DereferenceDataDirectoryIterator(stdext.ai* _It)
+    internal static unsafe PeLib.PELIB_IMAGE_DATA_DIRECTORY* DereferenceDataDirectoryIterator(stdext.DataDirectoryCheckedIterator* _It)
     {
         // Address = base + index * 8, with no bounds check at this step.
         return (PeLib.PELIB_IMAGE_DATA_DIRECTORY*) (*(int*) ((byte*) _It + 8) * 8 + *(int*) ((byte*) _It + 4));
@@ -639,25 +639,25 @@ internal partial class Module1
         return (byte*) (*(int*) ((byte*) _It + 8) + *(int*) ((byte*) _It + 4));
     }
 
-    internal static unsafe std.ep* ResetExportIterator(std.ep* _Left)
+    internal static unsafe std.ExportIterator* ResetExportIterator(std.ExportIterator* _Left)
     {
         *(int*) _Left = 0;
         return _Left;
     }
 
-    internal static unsafe std.eq* ResetImportIterator(std.eq* _Left)
+    internal static unsafe std.ImportIterator* ResetImportIterator(std.ImportIterator* _Left)
     {
         *(int*) _Left = 0;
         return _Left;
     }
 
-    internal static unsafe std.er* ResetRelocationIterator(std.er* _Left)
+    internal static unsafe std.RelocationIterator* ResetRelocationIterator(std.RelocationIterator* _Left)
     {
         *(int*) _Left = 0;
         return _Left;
     }
 
-    internal static unsafe uint ByteBufferCapacity(std.cs* _Cont)
+    internal static unsafe uint ByteBufferCapacity(std.ByteBufferStruct* _Cont)
     {
         var x = (uint) *(int*) ((byte*) _Cont + 4);
         int v;
@@ -675,7 +675,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool SectionHeaderConstIteratorNotEqual(std.ae* _Left, std.ae* _Right)
+    internal static unsafe bool SectionHeaderConstIteratorNotEqual(std.SectionHeaderConstIterator* _Left, std.SectionHeaderConstIterator* _Right)
     {
         if (*(int*) _Left == 0 || *(int*) _Left != *(int*) _Right)
         {
@@ -697,7 +697,7 @@ internal partial class Module1
         return _It;
     }
 
-    internal static unsafe std.ak* InitByteBufferIterator(std.ak* _Left, byte* _Ptr, std._Container_base* _Pvector)
+    internal static unsafe std.ByteBufferIterator* InitByteBufferIterator(std.ByteBufferIterator* _Left, byte* _Ptr, std._Container_base* _Pvector)
     {
         *(int*) _Left = 0;
         if (_Pvector == null || (uint) *(int*) ((byte*) _Pvector + 4) > (uint) _Ptr || (uint) _Ptr > (uint) *(int*) ((byte*) _Pvector + 8))
@@ -709,14 +709,14 @@ internal partial class Module1
         return _Left;
     }
 
-    internal static unsafe std.ak* AdvanceByteBufferIterator(std.ak* _Left, int _Off)
+    internal static unsafe std.ByteBufferIterator* AdvanceByteBufferIterator(std.ByteBufferIterator* _Left, int _Off)
     {
-        AdvanceStreamIterator((std.es*) _Left, _Off);
+        AdvanceStreamIterator((std.StreamIterator*) _Left, _Off);
         return _Left;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool StreamIteratorNotEqual(std.es* _Left, std.es* _Right)
+    internal static unsafe bool StreamIteratorNotEqual(std.StreamIterator* _Left, std.StreamIterator* _Right)
     {
         if (*(int*) _Left == 0 || *(int*) _Left != *(int*) _Right)
         {
@@ -725,14 +725,14 @@ internal partial class Module1
         return *(int*) ((byte*) _Left + 4) != *(int*) ((byte*) _Right + 4);
     }
 
-    internal static unsafe std.et* ResetResourceIterator(std.et* _Left)
+    internal static unsafe std.ResourceIterator* ResetResourceIterator(std.ResourceIterator* _Left)
     {
         *(int*) _Left = 0;
         return _Left;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool SectionHeaderConstIteratorEqual(std.ae* _Left, std.ae* _Right)
+    internal static unsafe bool SectionHeaderConstIteratorEqual(std.SectionHeaderConstIterator* _Left, std.SectionHeaderConstIterator* _Right)
     {
         if (*(int*) _Left == 0 || *(int*) _Left != *(int*) _Right)
         {
@@ -741,7 +741,7 @@ internal partial class Module1
         return *(int*) ((byte*) _Left + 4) == *(int*) ((byte*) _Right + 4);
     }
 
-    internal static unsafe stdext.ah* AdvanceSectionHeaderIteratorBy(stdext.ah* _It, int _Off)
+    internal static unsafe stdext.SectionHeaderCheckedIterator* AdvanceSectionHeaderIteratorBy(stdext.SectionHeaderCheckedIterator* _It, int _Off)
     {
         // The sum is compared as uint, so moving before index 0 also fails. For example, index 2
         // with _Off = -3 gives -1, read as 0xFFFFFFFF, which is above any bound.
@@ -753,7 +753,7 @@ internal partial class Module1
         return _It;
     }
 
-    internal static unsafe stdext.ai* AdvanceDataDirectoryIteratorBy(stdext.ai* _It, int _Off)
+    internal static unsafe stdext.DataDirectoryCheckedIterator* AdvanceDataDirectoryIteratorBy(stdext.DataDirectoryCheckedIterator* _It, int _Off)
     {
         if ((uint) (_Off + *(int*) ((byte*) _It + 8)) > (uint) *(int*) ((byte*) _It + 12))
         {
@@ -773,7 +773,7 @@ internal partial class Module1
         return _It;
     }
 
-    internal static unsafe std.es* InitStreamIterator(std.es* _Left, byte* _Ptr, std._Container_base* _Pvector)
+    internal static unsafe std.StreamIterator* InitStreamIterator(std.StreamIterator* _Left, byte* _Ptr, std._Container_base* _Pvector)
     {
         *(int*) _Left = 0;
         if (_Pvector == null || (uint) *(int*) ((byte*) _Pvector + 4) > (uint) _Ptr || (uint) _Ptr > (uint) *(int*) ((byte*) _Pvector + 8))
@@ -786,7 +786,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool StreamIteratorEqual(std.es* _Left, std.es* _Right)
+    internal static unsafe bool StreamIteratorEqual(std.StreamIterator* _Left, std.StreamIterator* _Right)
     {
         if (*(int*) _Left == 0 || *(int*) _Left != *(int*) _Right)
         {
@@ -795,7 +795,7 @@ internal partial class Module1
         return *(int*) ((byte*) _Left + 4) == *(int*) ((byte*) _Right + 4);
     }
 
-    internal static unsafe std.eu* ResetDebugIterator(std.eu* _Left)
+    internal static unsafe std.DebugIterator* ResetDebugIterator(std.DebugIterator* _Left)
     {
         *(int*) _Left = 0;
         return _Left;
@@ -806,7 +806,7 @@ internal partial class Module1
     /// rising offset order. Each call's pointer type sets the width taken: uint for 4-byte fields,
     /// ushort for 2-byte fields, byte for the two single bytes.
     /// </summary>
-    internal static unsafe void ReadNtHeaders(PeLib.PeHeaderStruct* e, PeLib.InputBuffer* ibBuffer, PeLib.br* header)
+    internal static unsafe void ReadNtHeaders(PeLib.PeHeaderStruct* e, PeLib.InputBuffer* ibBuffer, PeLib.PELIB_IMAGE_NT_HEADERS* header)
     {
         var p = (byte*) header;
 
@@ -861,14 +861,14 @@ internal partial class Module1
         return *_Left < *_Right ? _Right : _Left;
     }
 
-    internal static unsafe std.cs* AssignByteRange(std.cs* _Left, byte* _First, byte* _Last)
+    internal static unsafe std.ByteBufferStruct* AssignByteRange(std.ByteBufferStruct* _Left, byte* _First, byte* _Last)
     {
         std.input_iterator_tag _Cat = default(std.input_iterator_tag);
         AssignByteRangeTagged(_Left, _First, _Last, _Cat);
         return _Left;
     }
 
-    internal static unsafe void ReplaceByteRange(std.cs* _Left, byte* _First, byte* _Last)
+    internal static unsafe void ReplaceByteRange(std.ByteBufferStruct* _Left, byte* _First, byte* _Last)
     {
         std.input_iterator_tag _Cat = default(std.input_iterator_tag);
         ReplaceByteRangeTagged(_Left, _First, _Last, _Cat);
@@ -931,43 +931,43 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe std._Nonscalar_ptr_iterator_tag ExportEntryIteratorTag(PeLib.ee** _Iter1, PeLib.ee** __unnamed001)
+    internal static unsafe std._Nonscalar_ptr_iterator_tag ExportEntryIteratorTag(PeLib.ExportEntry** _Iter1, PeLib.ExportEntry** __unnamed001)
     {
         std._Nonscalar_ptr_iterator_tag def = default(std._Nonscalar_ptr_iterator_tag);
 
         return def;
     }
 
-    internal static unsafe void DestroyExportEntryRangeTagged(PeLib.ee* _First, PeLib.ee* _Last, std.SortKey* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe void DestroyExportEntryRangeTagged(PeLib.ExportEntry* _First, PeLib.ExportEntry* _Last, std.SortKey* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
     {
         if (_First != _Last)
         do
         {
             DestroyExportEntry(_Al, _First);
-            _First = (PeLib.ee*) ((byte*) _First + 80);
+            _First = (PeLib.ExportEntry*) ((byte*) _First + 80);
         }
         while (_First != _Last);
     }
 
-    internal static unsafe std._Nonscalar_ptr_iterator_tag ImportEntryIteratorTag(PeLib.eh** _Iter1, PeLib.eh** __unnamed001)
+    internal static unsafe std._Nonscalar_ptr_iterator_tag ImportEntryIteratorTag(PeLib.ImportEntry** _Iter1, PeLib.ImportEntry** __unnamed001)
     {
         std._Nonscalar_ptr_iterator_tag def = default(std._Nonscalar_ptr_iterator_tag);
 
         return def;
     }
 
-    internal static unsafe void DestroyImportEntryRangeTagged(PeLib.eh* _First, PeLib.eh* _Last, std.BitMask* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe void DestroyImportEntryRangeTagged(PeLib.ImportEntry* _First, PeLib.ImportEntry* _Last, std.BitMask* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
     {
         if (_First != _Last)
         do
         {
             DestroyImportEntry(_Al, _First);
-            _First = (PeLib.eh*) ((byte*) _First + 80);
+            _First = (PeLib.ImportEntry*) ((byte*) _First + 80);
         }
         while (_First != _Last);
     }
 
-    internal static unsafe std.af* CopyDataDirectoryRange(std.af* _Result, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _First, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Last, std.af _Dest)
+    internal static unsafe std.DataDirectoryIterator* CopyDataDirectoryRange(std.DataDirectoryIterator* _Result, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _First, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Last, std.DataDirectoryIterator _Dest)
     {
         std._Nonscalar_ptr_iterator_tag _Ptr_cat0 = default(std._Nonscalar_ptr_iterator_tag);
         std._Range_checked_iterator_tag _Checked_cat0 = default(std._Range_checked_iterator_tag);
@@ -997,7 +997,7 @@ internal partial class Module1
     /// <summary>
     /// Resizes a byte table to _Newsize bytes; the bytes added take the value _Val.
     /// </summary>
-    internal static unsafe void ResizeByteBuffer(std.cs* _Cont, uint _Newsize, byte _Val)
+    internal static unsafe void ResizeByteBuffer(std.ByteBufferStruct* _Cont, uint _Newsize, byte _Val)
     {
         uint count = TableCount(_Cont, 1);
 
@@ -1019,17 +1019,17 @@ internal partial class Module1
         *(int*) ((byte*) _Cont + 8) = (int) (first + _Newsize);
     }
 
-    internal static unsafe void AdvanceSectionHeaderConstIterator(std.ae* _Left, int _Off)
+    internal static unsafe void AdvanceSectionHeaderConstIterator(std.SectionHeaderConstIterator* _Left, int _Off)
     {
         AdvanceIterator(_Left, _Off, 40);
     }
 
-    internal static unsafe void AdvanceDataDirectoryConstIterator(std.am* _Left, int _Off)
+    internal static unsafe void AdvanceDataDirectoryConstIterator(std.DataDirectoryConstIterator* _Left, int _Off)
     {
         AdvanceIterator(_Left, _Off, 8);
     }
 
-    internal static unsafe void AdvanceStreamIterator(std.es* _Left, int _Off)
+    internal static unsafe void AdvanceStreamIterator(std.StreamIterator* _Left, int _Off)
     {
         AdvanceIterator(_Left, _Off, 1);
     }
@@ -1038,19 +1038,19 @@ internal partial class Module1
     /// Destroys an entry: its name string at +20 and its two tables at +48 and +64. Import
     /// entries have the same layout.
     /// </summary>
-    internal static unsafe void DestroyExportEntry(std.SortKey* _Al, PeLib.ee* _Ptr)
+    internal static unsafe void DestroyExportEntry(std.SortKey* _Al, PeLib.ExportEntry* _Ptr)
     {
         DisposeString((std.ManagedBuffer*) ((byte*) _Ptr + 20));
         FreeTable((byte*) _Ptr + 48);
         FreeTable((byte*) _Ptr + 64);
     }
 
-    internal static unsafe void DestroyImportEntry(std.BitMask* _Al, PeLib.eh* _Ptr)
+    internal static unsafe void DestroyImportEntry(std.BitMask* _Al, PeLib.ImportEntry* _Ptr)
     {
-        DestroyExportEntry(null, (PeLib.ee*) _Ptr);
+        DestroyExportEntry(null, (PeLib.ExportEntry*) _Ptr);
     }
 
-    internal static unsafe void AssignByteRangeTagged(std.cs* _Left, byte* _First, byte* _Last, std.input_iterator_tag _Cat)
+    internal static unsafe void AssignByteRangeTagged(std.ByteBufferStruct* _Left, byte* _First, byte* _Last, std.input_iterator_tag _Cat)
     {
         var count = (uint) (_Last - _First);
 
@@ -1059,7 +1059,7 @@ internal partial class Module1
         Buffer.MemoryCopy(_First, (void*) *(int*) ((byte*) _Left + 4), count, count);
     }
 
-    internal static unsafe void ReplaceByteRangeTagged(std.cs* _Left, byte* _First, byte* _Last, std.input_iterator_tag _Cat)
+    internal static unsafe void ReplaceByteRangeTagged(std.ByteBufferStruct* _Left, byte* _First, byte* _Last, std.input_iterator_tag _Cat)
     {
         AssignByteRangeTagged(_Left, _First, _Last, _Cat);
     }
@@ -1068,7 +1068,7 @@ internal partial class Module1
     /// Copies the directories from _First to _Last to _Dest, and gives the iterator past the last
     /// one copied.
     /// </summary>
-    internal static unsafe void CopyDataDirectoryRangeTagged(std.af* _Result, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _First, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Last, std.af _Dest, std._Nonscalar_ptr_iterator_tag _Ptr_cat0, std._Range_checked_iterator_tag _Checked_cat0)
+    internal static unsafe void CopyDataDirectoryRangeTagged(std.DataDirectoryIterator* _Result, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _First, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Last, std.DataDirectoryIterator _Dest, std._Nonscalar_ptr_iterator_tag _Ptr_cat0, std._Range_checked_iterator_tag _Checked_cat0)
     {
         var bytes = (long) ((byte*) _Last - (byte*) _First);
 
@@ -1279,7 +1279,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe uint CalcSpaceAfterHeader(PeLib.PeHeaderStruct* e)
     {
-        return CalcStartOfCode(e) - (((PeLib.PeHeader32*) e)->_Offset + ComputeDirectoriesSize((PeLib.br*) ((byte*) e + 20)) + SectionCount(e) * 40);
+        return CalcStartOfCode(e) - (((PeLib.PeHeader32*) e)->_Offset + ComputeDirectoriesSize((PeLib.PELIB_IMAGE_NT_HEADERS*) ((byte*) e + 20)) + SectionCount(e) * 40);
     }
 
     internal static unsafe ushort GetSectionWithOffset(PeLib.PeHeaderStruct* e, uint offset)
@@ -1366,7 +1366,7 @@ internal partial class Module1
         {
             var ibBuffer = new PeLib.InputBuffer { Data = data, Position = offset };
 
-            ReadNtHeaders(e, &ibBuffer, (PeLib.br*) ((byte*) e + 20));
+            ReadNtHeaders(e, &ibBuffer, (PeLib.PELIB_IMAGE_NT_HEADERS*) ((byte*) e + 20));
             header->_Offset = offset;
             ulong sections = (ulong) offset + 24 + header->_SizeOfOptionalHeader;
 

@@ -189,7 +189,7 @@ internal partial class Module1
     /// </summary>
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern unsafe void DisposeBlock(std.ck* p0);
+    public static extern unsafe void DisposeBlock(std.Block* p0);
 
     /// <summary>
     /// Capacity of the exit-callback list in entries. Appending past it needs the list to grow
@@ -224,11 +224,11 @@ internal partial class Module1
     /// </summary>
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern unsafe std.bj* FillBuffer(std.bj* p0, sbyte* p1, int p2);
+    public static extern unsafe std.CharBuffer* FillBuffer(std.CharBuffer* p0, sbyte* p1, int p2);
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern unsafe std.bj* ResizeBuffer(std.bj* p0, int p1, int p2);
+    public static extern unsafe std.CharBuffer* ResizeBuffer(std.CharBuffer* p0, int p1, int p2);
 
     /// <summary>
     /// Constructs a block over p1 using three signed ints, and returns p0. Each block built here
@@ -236,11 +236,11 @@ internal partial class Module1
     /// </summary>
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern unsafe std.ck* InitBlock(std.ck* p0, sbyte* p1, int p2, int p3, int p4);
+    public static extern unsafe std.Block* InitBlock(std.Block* p0, sbyte* p1, int p2, int p3, int p4);
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern unsafe void FreeBlock(std.ck* p0);
+    public static extern unsafe void FreeBlock(std.Block* p0);
 
     /// <summary>
     /// Native allocation of p0 bytes. Memory from here must go back through delete, never through
@@ -272,7 +272,7 @@ internal partial class Module1
     /// </summary>
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-    public static extern unsafe uint ReadBlockSize(std.ck* p0);
+    public static extern unsafe uint ReadBlockSize(std.Block* p0);
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -384,7 +384,7 @@ internal partial class Module1
     /// </summary>
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-    public static extern unsafe void CopyExportEntries(PeLib.ExportDirectory* p0, std.cs* p1, uint p2);
+    public static extern unsafe void CopyExportEntries(PeLib.ExportDirectory* p0, std.ByteBufferStruct* p1, uint p2);
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -595,7 +595,7 @@ internal partial class Module1
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-    public static extern unsafe PeLib.InputBuffer* ReadInputString(PeLib.InputBuffer* p0, std.cs* p1);
+    public static extern unsafe PeLib.InputBuffer* ReadInputString(PeLib.InputBuffer* p0, std.ByteBufferStruct* p1);
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -603,7 +603,7 @@ internal partial class Module1
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-    public static extern unsafe void SkipInputString(PeLib.InputBuffer* p0, std.cs* p1);
+    public static extern unsafe void SkipInputString(PeLib.InputBuffer* p0, std.ByteBufferStruct* p1);
 
     /// <summary>
     /// Loads the DOS header from p1. p2 and p3 delimit the part of the buffer to read, and p1 must
@@ -701,7 +701,7 @@ internal partial class Module1
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-    public static extern unsafe void WriteMzString(PeLib.MzHeader* p0, std.cs* p1);
+    public static extern unsafe void WriteMzString(PeLib.MzHeader* p0, std.ByteBufferStruct* p1);
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -1004,7 +1004,7 @@ internal partial class Module1
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-    public static extern unsafe PeLib.OutputBuffer* WriteOutputString(PeLib.OutputBuffer* p0, std.cs* p1);
+    public static extern unsafe PeLib.OutputBuffer* WriteOutputString(PeLib.OutputBuffer* p0, std.ByteBufferStruct* p1);
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -1027,7 +1027,7 @@ internal partial class Module1
     /// </summary>
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-    public static unsafe void ReadBaseOfData(PeLib.PeHeaderStruct* p0, PeLib.InputBuffer* p1, PeLib.br* p2)
+    public static unsafe void ReadBaseOfData(PeLib.PeHeaderStruct* p0, PeLib.InputBuffer* p1, PeLib.PELIB_IMAGE_NT_HEADERS* p2)
     {
         ReadUInt32(p1, (uint*) ((byte*) p2 + 48));
     }

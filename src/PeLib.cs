@@ -60,8 +60,8 @@ namespace PeLib
     }
 
     /// <summary>
-    /// The PE header: +4 the section table, +20 the NT headers (PeLib.br), +144 the data directory
-    /// table, +160 the file offset the header was read from.
+    /// The PE header: +4 the section table, +20 the NT headers (PELIB_IMAGE_NT_HEADERS), +144 the
+    /// data directory table, +160 the file offset the header was read from.
     /// </summary>
     [StructLayout(LayoutKind.Explicit, Size = 164)]
     public struct PeHeader32
@@ -117,7 +117,7 @@ namespace PeLib
     /// pointers sit at +128 and +132.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 140)]
-    internal struct br { }
+    internal struct PELIB_IMAGE_NT_HEADERS { }
 
     /// <summary>
     /// One exported function: its address at +0, its name's address at +4, its ordinal at +8 and
@@ -162,14 +162,14 @@ namespace PeLib
     internal struct OutputBuffer { }
 
     /// <summary>
-    /// Import directory entries: 20 bytes of descriptor, the DLL name as a string at +20 and two
-    /// thunk tables at +48 and +64.
+    /// Export and import entries: 20 bytes, then a name as a string at +20 and two tables at +48
+    /// and +64.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 80)]
-    internal struct ee { }
+    internal struct ExportEntry { }
 
     [StructLayout(LayoutKind.Sequential, Size = 80)]
-    internal struct eh { }
+    internal struct ImportEntry { }
 }
 
 namespace std
@@ -184,7 +184,7 @@ namespace std
     internal struct DataDirectoryTableStruct { }
 
     [StructLayout(LayoutKind.Sequential, Size = 16)]
-    internal struct cs { }
+    internal struct ByteBufferStruct { }
 
     [StructLayout(LayoutKind.Sequential, Size = 16)]
     internal struct _Container_base { }
@@ -193,40 +193,40 @@ namespace std
     /// Iterators: +0 the container, +4 the element.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 8)]
-    internal struct ab { }
+    internal struct SectionHeaderIterator { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
-    internal struct ae { }
+    internal struct SectionHeaderConstIterator { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
-    internal struct af { }
+    internal struct DataDirectoryIterator { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
-    internal struct am { }
+    internal struct DataDirectoryConstIterator { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
-    internal struct ak { }
+    internal struct ByteBufferIterator { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
-    internal struct es { }
+    internal struct StreamIterator { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
-    internal struct en { }
+    internal struct IteratorState { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
-    internal struct ep { }
+    internal struct ExportIterator { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
-    internal struct eq { }
+    internal struct ImportIterator { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
-    internal struct er { }
+    internal struct RelocationIterator { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
-    internal struct et { }
+    internal struct ResourceIterator { }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
-    internal struct eu { }
+    internal struct DebugIterator { }
 
     internal struct _Nonscalar_ptr_iterator_tag { }
 
@@ -236,9 +236,9 @@ namespace std
 
     internal struct input_iterator_tag { }
 
-    internal struct bj { }
+    internal struct CharBuffer { }
 
-    internal struct ck { }
+    internal struct Block { }
 
     internal struct ios_base { }
 
@@ -258,10 +258,10 @@ namespace stdext
     /// Checked array iterators: +4 the array, +8 the index, +12 the size.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 16)]
-    internal struct ah { }
+    internal struct SectionHeaderCheckedIterator { }
 
     [StructLayout(LayoutKind.Sequential, Size = 16)]
-    internal struct ai { }
+    internal struct DataDirectoryCheckedIterator { }
 
     [StructLayout(LayoutKind.Sequential, Size = 16)]
     internal struct PointerRange { }
