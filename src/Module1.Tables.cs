@@ -61,25 +61,21 @@ internal partial class Module1
 
     internal static unsafe void DestroyExportFunctionRange(PeLib.PELIB_EXP_FUNC_INFORMATION* _First, PeLib.PELIB_EXP_FUNC_INFORMATION* _Last, std.RefCountToken* _Al)
     {
-        var x = _First;
-
         // The loop body runs only for a non-empty range, so _First == _Last releases nothing.
-        if (x != _Last)
-        do
+        while (_First != _Last)
         {
             // Each 40-byte export function record holds a string at offset 12, which is released
             // here.
-            DisposeString((std.ManagedBuffer*) ((byte*) x + 12));
-            x = (PeLib.PELIB_EXP_FUNC_INFORMATION*) ((byte*) x + 40);
+            DisposeString((std.ManagedBuffer*) ((byte*) _First + 12));
+            _First = (PeLib.PELIB_EXP_FUNC_INFORMATION*) ((byte*) _First + 40);
         }
-        while (x != _Last);
     }
 
     internal static unsafe PeLib.PELIB_EXP_FUNC_INFORMATION* AllocateExportFunctions(uint _Count, PeLib.PELIB_EXP_FUNC_INFORMATION* __unnamed001)
     {
         // The byte size is _Count * 40 in 32-bit unsigned arithmetic. It wraps for _Count above
         // 107374182; 3 entries ask for 120 bytes.
-        return (PeLib.PELIB_EXP_FUNC_INFORMATION*) @new(_Count *= 40);
+        return (PeLib.PELIB_EXP_FUNC_INFORMATION*) @new(_Count * 40);
     }
 
     internal static unsafe void DestroyByteRange(byte* _First, byte* _Last, std.StreamMarker* _Al)
@@ -98,43 +94,35 @@ internal partial class Module1
     internal static unsafe PeLib.PELIB_IMAGE_SECTION_HEADER* AllocateSectionHeaders(uint _Count, PeLib.PELIB_IMAGE_SECTION_HEADER* __unnamed001)
     {
         // Same 40-byte stride as export functions. For example, 4 headers ask for 160 bytes.
-        return (PeLib.PELIB_IMAGE_SECTION_HEADER*) @new(_Count *= 40);
+        return (PeLib.PELIB_IMAGE_SECTION_HEADER*) @new(_Count * 40);
     }
 
     internal static unsafe void DestroyExportEntryRange(PeLib.ExportEntry* _First, PeLib.ExportEntry* _Last, std.SortKey* _Al)
     {
-        var x = _First;
-
-        if (x != _Last)
-        do
+        while (_First != _Last)
         {
             // Export entries are 80 bytes apart, and each is passed to DestroyExportEntry with the
             // same _Al.
-            DestroyExportEntry(_Al, x);
-            x = (PeLib.ExportEntry*) ((byte*) x + 80);
+            DestroyExportEntry(_Al, _First);
+            _First = (PeLib.ExportEntry*) ((byte*) _First + 80);
         }
-        while (x != _Last);
     }
 
     internal static unsafe void DestroyImportEntryRange(PeLib.ImportEntry* _First, PeLib.ImportEntry* _Last, std.BitMask* _Al)
     {
-        var x = _First;
-
-        if (x != _Last)
-        do
+        while (_First != _Last)
         {
             // Import entries also use an 80-byte stride, passed one at a time to
             // DestroyImportEntry.
-            DestroyImportEntry(_Al, x);
-            x = (PeLib.ImportEntry*) ((byte*) x + 80);
+            DestroyImportEntry(_Al, _First);
+            _First = (PeLib.ImportEntry*) ((byte*) _First + 80);
         }
-        while (x != _Last);
     }
 
     internal static unsafe PeLib.PELIB_IMAGE_DATA_DIRECTORY* AllocateDataDirectories(uint _Count, PeLib.PELIB_IMAGE_DATA_DIRECTORY* __unnamed001)
     {
         // The shift multiplies by the 8-byte directory size and wraps for _Count above 536870911.
-        return (PeLib.PELIB_IMAGE_DATA_DIRECTORY*) @new(_Count <<= 3);
+        return (PeLib.PELIB_IMAGE_DATA_DIRECTORY*) @new(_Count << 3);
     }
 
     internal static unsafe std.DataDirectoryIterator* BeginDataDirectories(std.DataDirectoryTableStruct* _Left, std.DataDirectoryIterator* _Result)
@@ -198,7 +186,7 @@ internal partial class Module1
 
     internal static unsafe void ResizeByteBuffer(std.ByteBufferStruct* _Cont, uint _Newsize)
     {
-        ResizeByteBuffer(_Cont, _Newsize, (byte) 0);
+        ResizeByteBuffer(_Cont, _Newsize, 0);
     }
 
     internal static unsafe std.SectionHeaderIterator* BeginSectionHeaders(std.SectionTableStruct* _Right, std.SectionHeaderIterator* _Result)
@@ -318,7 +306,7 @@ internal partial class Module1
         }
         // Each directory takes 8 bytes after the 120 fixed bytes. For example, 16 directories give
         // 16 * 8 + 120 = 248, and an empty table (null first pointer) gives 120.
-        return (uint) (v <<= 3) + 120;
+        return (uint) (v << 3) + 120;
     }
 
     internal static unsafe uint SectionHeaderCapacity(std.SectionTableStruct* _Cont)
@@ -863,15 +851,13 @@ internal partial class Module1
 
     internal static unsafe std.ByteBufferStruct* AssignByteRange(std.ByteBufferStruct* _Left, byte* _First, byte* _Last)
     {
-        std.input_iterator_tag _Cat = default(std.input_iterator_tag);
-        AssignByteRangeTagged(_Left, _First, _Last, _Cat);
+        AssignByteRangeTagged(_Left, _First, _Last, default);
         return _Left;
     }
 
     internal static unsafe void ReplaceByteRange(std.ByteBufferStruct* _Left, byte* _First, byte* _Last)
     {
-        std.input_iterator_tag _Cat = default(std.input_iterator_tag);
-        ReplaceByteRangeTagged(_Left, _First, _Last, _Cat);
+        ReplaceByteRangeTagged(_Left, _First, _Last, default);
     }
 
     /// <summary>
@@ -880,9 +866,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe std._Nonscalar_ptr_iterator_tag DataDirectoryIteratorTag(PeLib.PELIB_IMAGE_DATA_DIRECTORY** _Iter1, PeLib.PELIB_IMAGE_DATA_DIRECTORY** __unnamed001)
     {
-        std._Nonscalar_ptr_iterator_tag def = default(std._Nonscalar_ptr_iterator_tag);
-
-        return def;
+        return default;
     }
 
     internal static unsafe void DestroyDataDirectoryRangeTagged(PeLib.PELIB_IMAGE_DATA_DIRECTORY* _First, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Last, std.NodeLink* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
@@ -891,29 +875,22 @@ internal partial class Module1
 
     internal static unsafe std._Nonscalar_ptr_iterator_tag ExportFunctionIteratorTag(PeLib.PELIB_EXP_FUNC_INFORMATION** _Iter1, PeLib.PELIB_EXP_FUNC_INFORMATION** __unnamed001)
     {
-        std._Nonscalar_ptr_iterator_tag def = default(std._Nonscalar_ptr_iterator_tag);
-
-        return def;
+        return default;
     }
 
     internal static unsafe void DestroyExportFunctionRangeTagged(PeLib.PELIB_EXP_FUNC_INFORMATION* _First, PeLib.PELIB_EXP_FUNC_INFORMATION* _Last, std.RefCountToken* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
     {
-        // The same walk as DestroyExportFunctionRange, but it advances _First itself rather than a
-        // copy.
-        if (_First != _Last)
-        do
+        // The same walk as DestroyExportFunctionRange.
+        while (_First != _Last)
         {
             DisposeString((std.ManagedBuffer*) ((byte*) _First + 12));
             _First = (PeLib.PELIB_EXP_FUNC_INFORMATION*) ((byte*) _First + 40);
         }
-        while (_First != _Last);
     }
 
     internal static unsafe std._Scalar_ptr_iterator_tag BytePointerIteratorTag(byte** _Iter1, byte** __unnamed001)
     {
-        std._Scalar_ptr_iterator_tag def = default(std._Scalar_ptr_iterator_tag);
-
-        return def;
+        return default;
     }
 
     internal static unsafe void DestroyByteRangeTagged(byte* _First, byte* _Last, std.StreamMarker* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
@@ -922,9 +899,7 @@ internal partial class Module1
 
     internal static unsafe std._Nonscalar_ptr_iterator_tag SectionHeaderIteratorTag(PeLib.PELIB_IMAGE_SECTION_HEADER** _Iter1, PeLib.PELIB_IMAGE_SECTION_HEADER** __unnamed001)
     {
-        std._Nonscalar_ptr_iterator_tag def = default(std._Nonscalar_ptr_iterator_tag);
-
-        return def;
+        return default;
     }
 
     internal static unsafe void DestroySectionHeaderRangeTagged(PeLib.PELIB_IMAGE_SECTION_HEADER* _First, PeLib.PELIB_IMAGE_SECTION_HEADER* _Last, std.OffsetRange* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
@@ -933,46 +908,35 @@ internal partial class Module1
 
     internal static unsafe std._Nonscalar_ptr_iterator_tag ExportEntryIteratorTag(PeLib.ExportEntry** _Iter1, PeLib.ExportEntry** __unnamed001)
     {
-        std._Nonscalar_ptr_iterator_tag def = default(std._Nonscalar_ptr_iterator_tag);
-
-        return def;
+        return default;
     }
 
     internal static unsafe void DestroyExportEntryRangeTagged(PeLib.ExportEntry* _First, PeLib.ExportEntry* _Last, std.SortKey* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
     {
-        if (_First != _Last)
-        do
+        while (_First != _Last)
         {
             DestroyExportEntry(_Al, _First);
             _First = (PeLib.ExportEntry*) ((byte*) _First + 80);
         }
-        while (_First != _Last);
     }
 
     internal static unsafe std._Nonscalar_ptr_iterator_tag ImportEntryIteratorTag(PeLib.ImportEntry** _Iter1, PeLib.ImportEntry** __unnamed001)
     {
-        std._Nonscalar_ptr_iterator_tag def = default(std._Nonscalar_ptr_iterator_tag);
-
-        return def;
+        return default;
     }
 
     internal static unsafe void DestroyImportEntryRangeTagged(PeLib.ImportEntry* _First, PeLib.ImportEntry* _Last, std.BitMask* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
     {
-        if (_First != _Last)
-        do
+        while (_First != _Last)
         {
             DestroyImportEntry(_Al, _First);
             _First = (PeLib.ImportEntry*) ((byte*) _First + 80);
         }
-        while (_First != _Last);
     }
 
     internal static unsafe std.DataDirectoryIterator* CopyDataDirectoryRange(std.DataDirectoryIterator* _Result, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _First, PeLib.PELIB_IMAGE_DATA_DIRECTORY* _Last, std.DataDirectoryIterator _Dest)
     {
-        std._Nonscalar_ptr_iterator_tag _Ptr_cat0 = default(std._Nonscalar_ptr_iterator_tag);
-        std._Range_checked_iterator_tag _Checked_cat0 = default(std._Range_checked_iterator_tag);
-
-        CopyDataDirectoryRangeTagged(_Result, _First, _Last, _Dest, _Ptr_cat0, _Checked_cat0);
+        CopyDataDirectoryRangeTagged(_Result, _First, _Last, _Dest, default, default);
         return _Result;
     }
 

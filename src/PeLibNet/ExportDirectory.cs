@@ -41,7 +41,7 @@ namespace PeLibNet
                 // passes to expdir.
                 if (!constructed)
                 {
-                    global::Module1.delete((void*)allocated);
+                    global::Module1.delete(allocated);
                 }
             }
 
@@ -242,7 +242,7 @@ namespace PeLibNet
             if (expdir != null)
             {
                 global::Module1.ClearExportDirectory(expdir);
-                global::Module1.delete((void*)expdir);
+                global::Module1.delete(expdir);
                 expdir = null;
             }
         }

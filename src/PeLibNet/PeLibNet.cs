@@ -13,16 +13,7 @@ internal partial class Module1
     {
         if (code != PeLib.valid_code.VALID)
         {
-            PeLibNet.ValidCode result;
-            if (code == PeLib.valid_code.INVALID)
-            {
-                result = PeLibNet.ValidCode.Invalid;
-            }
-            else
-            {
-                result = PeLibNet.ValidCode.Indeterminable;
-            }
-            return result;
+            return code == PeLib.valid_code.INVALID ? PeLibNet.ValidCode.Invalid : PeLibNet.ValidCode.Indeterminable;
         }
         return PeLibNet.ValidCode.Valid;
     }
@@ -254,7 +245,7 @@ namespace PeLibNet.MzHeader
             {
                 if (!constructed)
                 {
-                    Module1.delete((void*)header);
+                    Module1.delete(header);
                 }
             }
             // The pointer is published only after the try block completes, so an object never
@@ -270,7 +261,7 @@ namespace PeLibNet.MzHeader
         }
         private unsafe void DeleteNativeHeader()
         {
-            Module1.delete((void*)mzHeader);
+            Module1.delete(mzHeader);
         }
         /// <summary>
         /// Per-field check. The answer comes from the native validator and is converted by
@@ -722,7 +713,7 @@ namespace PeLibNet.MzHeader
         {
             if (disposing)
             {
-                Module1.delete((void*)mzHeader);
+                Module1.delete(mzHeader);
                 // Setting the field to null makes a second Dispose pass null to delete rather than
                 // the same pointer again. Any member used after disposal also sees null.
                 mzHeader = null;

@@ -195,7 +195,7 @@ namespace PeLibNet.PeHeader
             // Example: section RVA 0x1000 with raw pointer 0x400 maps offset 0x450 to RVA 0x1050.
             return (int)(Module1.GetVirtualAddress(header, sectionNumber) +
                 ((uint)offset - 
-                (uint)Module1.GetPointerToRawData(header, sectionNumber)));
+                Module1.GetPointerToRawData(header, sectionNumber)));
         }
 
         /// <summary>
@@ -266,7 +266,7 @@ namespace PeLibNet.PeHeader
             PeLib.PeHeader32 *header = peHeader;
             // Unsigned arithmetic keeps a VA below ImageBase from going negative; it wraps to a
             // large value instead.
-            uint vaAsInteger = (uint)header->_ImageBase;
+            uint vaAsInteger = header->_ImageBase;
             return (int)Module1.RvaToOffset((PeLib.PeHeaderStruct*)header, (uint)va - vaAsInteger);
 
         }
@@ -284,7 +284,7 @@ namespace PeLibNet.PeHeader
             uint rva;
             // The distance from ImageBase is already the RVA; the checks below only decide whether
             // to report it or -1.
-            uint dist = (uint)va - (uint)header->_ImageBase;
+            uint dist = (uint)va - header->_ImageBase;
             
             if(dist < Module1.CalcStartOfCode((PeLib.PeHeaderStruct*)header))
                 rva = dist;
