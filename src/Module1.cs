@@ -199,12 +199,11 @@ internal partial class Module1
     internal static uint __exit_list_size_app_domain;
 
     /// <summary>
-    /// Returns p0 after combining it with p1, as an assignment-style call. Both pointers must be
-    /// live.
+    /// Assigns p1 to p0 and returns p0. Both pointers must be live.
     /// </summary>
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern unsafe std.ValueCopier* CombineCx(std.ValueCopier* p0, std.ValueCopier* p1);
+    public static extern unsafe std.ValueCopier* AssignValueCopier(std.ValueCopier* p0, std.ValueCopier* p1);
 
     /// <summary>
     /// Appends one byte to p0 and returns p0, so calls can be chained. Any pointer taken earlier
@@ -216,7 +215,7 @@ internal partial class Module1
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern unsafe std.ArrayCursor* CombineDr(std.ArrayCursor* p0, std.ArrayCursor* p1);
+    public static extern unsafe std.ArrayCursor* AssignArrayCursor(std.ArrayCursor* p0, std.ArrayCursor* p1);
 
     /// <summary>
     /// Fills p0 from p1 using the signed length p2. Zero copies nothing, and a negative value has

@@ -40,7 +40,7 @@ namespace std
         [SpecialName]
         public static unsafe void CopyFrom(ValueCopier* target, ValueCopier* source)
         {
-            global::Module1.CombineCx(target, source);
+            global::Module1.AssignValueCopier(target, source);
         }
     }
 
@@ -71,7 +71,7 @@ namespace std
         [SpecialName]
         public static unsafe void CopyFrom(ArrayCursor* target, ArrayCursor* source)
         {
-            global::Module1.CombineDr(target, source);
+            global::Module1.AssignArrayCursor(target, source);
         }
     }
 
